@@ -335,4 +335,24 @@ void LooksBackDelayCall () {
 	// This yields LookingBack1 to LookingBack3.
 	StartCoroutine (PlayStunt ("LookingBack" + Random.Range (1, 4)));		
 }
+
+// SurroundingsScript reports riders entering and leaving the player's reach.
+void OpponentCame (Transform t) {
+	if (!Singleton<GameThings>.Instance.nearByOpponents.Contains (t))
+		Singleton<GameThings>.Instance.nearByOpponents.Add (t);
+	SetCheckForSide (t, true);
+}
+
+void OpponentGone (Transform t) {
+	Singleton<GameThings>.Instance.nearByOpponents.Remove (t);
+	SetCheckForSide (t, false);
+}
+
+void SetCheckForSide (Transform t, bool flag) {
+	OpponentChild child = t.GetComponent<OpponentChild> ();
+	if (child == null)
+		child = t.GetComponentInChildren<OpponentChild> ();
+	if (child != null)
+		child.checkForSide = flag;
+}
 }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GunScript : MonoBehaviour {
+
+	public void DisableMe()
+	{
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// On the object Manager.inAppObject names: buys through the store and applies what was paid.
+/// </summary>
+public class InAppScript : MonoBehaviour {
+
+	public void RemoveAds()
+	{
+		InAppStore.Purchase("RemoveAds", delegate(bool paid) {
+			if(paid)
+				ApplyRemoveAds();
+			else
+				Singleton<Manager>.Instance.DisplayAlert("Purchase failed");
+		});
+	}
+
+	public void FiveKCoins()
+	{
+		InAppStore.Purchase("FiveKCoins", delegate(bool paid) {
+			if(paid)
+				AddFiveKCoins();
+			else
+				Singleton<Manager>.Instance.DisplayAlert("Purchase failed");
+		});
+	}
+
+	/// <summary>
+	/// Only RemoveAds is restored: coin packs are used up when bought.
+	/// </summary>
+	public void RestorePurchases()
+	{
+		InAppStore.Restore(delegate(string[] products) {
+			if(System.Array.IndexOf(products, "RemoveAds") >= 0)
+				ApplyRemoveAds();
+			else
+				Singleton<Manager>.Instance.DisplayAlert("Nothing to restore");
+		});
+	}
+
+	private void ApplyRemoveAds()
+	{
+		PlayerPrefs.SetInt("RemoveAds", 1);
+		if(Singleton<Manager>.Instance.removeAdsButton != null)
+			Singleton<Manager>.Instance.removeAdsButton.isEnabled = false;
+	}
+
+	private void AddFiveKCoins()
+	{
+		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins") + 5000);
+		if(Singleton<Manager>.Instance.totalCoinsLabel != null)
+			Singleton<Manager>.Instance.totalCoinsLabel.text = "" + (PlayerPrefs.GetInt("TotalCoins") + Singleton<Manager>.Instance.currentCoins);
+	}
+}

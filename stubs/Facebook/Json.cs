@@ -1,0 +1,54 @@
+// Stands in for the Facebook SDK's MiniJSON: parsing is handed to System.Text.Json.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace Facebook.MiniJSON
+{
+	public static class Json
+	{
+		public static object Deserialize(string json)
+		{
+			if (string.IsNullOrEmpty(json))
+				return null;
+			try {
+				using JsonDocument doc = JsonDocument.Parse(json);
+				return Convert(doc.RootElement);
+			} catch (JsonException) {
+				return null;
+			}
+		}
+
+		public static string Serialize(object obj)
+		{
+			return JsonSerializer.Serialize(obj);
+		}
+
+		static object Convert(JsonElement e)
+		{
+			switch (e.ValueKind) {
+			case JsonValueKind.Object:
+				Dictionary<string, object> d = new Dictionary<string, object>();
+				foreach (JsonProperty p in e.EnumerateObject())
+					d[p.Name] = Convert(p.Value);
+				return d;
+			case JsonValueKind.Array:
+				List<object> l = new List<object>();
+				foreach (JsonElement i in e.EnumerateArray())
+					l.Add(Convert(i));
+				return l;
+			case JsonValueKind.String:
+				return e.GetString();
+			case JsonValueKind.Number:
+				if (e.TryGetInt64(out long n))
+					return n;
+				return e.GetDouble();
+			case JsonValueKind.True:
+				return true;
+			case JsonValueKind.False:
+				return false;
+			default:
+				return null;
+			}
+		}
+	}
+}
