@@ -14,7 +14,9 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	public string spriteName;
-	public float fillAmount = 1f;
+	float mFill = 1f;
+	// Kept between 0 and 1, as NGUI does.
+	public float fillAmount { get { return mFill; } set { mFill = Mathf.Clamp01(value); } }
 }
 
 public class UITexture : UIWidget
