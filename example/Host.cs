@@ -37,7 +37,7 @@ public static class Host
 		foreach (string n in new[] { "Game0", "Game1" }) Engine.RegisterScene(n, Scenes.Game);
 		Engine.RegisterScene("Load", Scenes.Load);
 		Engine.RegisterScene("Inventory", Scenes.Inventory);
-		if (GameServer.Current == null) GameServer.Start();
+		GameServer.Start();
 		Application.LoadLevel("Menu0");
 		Engine.RunFrames(5);
 	}
