@@ -23,6 +23,7 @@ public static partial class Scenes
 		Leaderboard();
 		Wire(A + "Settings/Email", util, "OnClickEmail");
 		Wire(A + "Settings/Rate", util, "OnClickRateIt");
+		Wire(A + "Settings/Close", util, "backPresseds", Tr(A + "Settings"));
 		Popup("BuyCoins", "GET 5000 COINS");
 		Wire(A + "BuyCoins/FiveKCoins", util, "OnClickCoinsBuy");
 		Wire(A + "BuyCoins/Close", util, "CloseBuyCoins");
