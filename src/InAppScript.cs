@@ -7,19 +7,20 @@ public class InAppScript : MonoBehaviour {
 
 	public void RemoveAds()
 	{
-		InAppStore.Purchase("RemoveAds", delegate(bool paid) {
-			if(paid)
-				ApplyRemoveAds();
-			else
-				Singleton<Manager>.Instance.DisplayAlert("Purchase failed");
-		});
+		Buy("RemoveAds", ApplyRemoveAds);
 	}
 
 	public void FiveKCoins()
 	{
-		InAppStore.Purchase("FiveKCoins", delegate(bool paid) {
+		Buy("FiveKCoins", AddFiveKCoins);
+	}
+
+	// Unpaid: an alert, and nothing else changes.
+	private void Buy(string product, System.Action reward)
+	{
+		InAppStore.Purchase(product, delegate(bool paid) {
 			if(paid)
-				AddFiveKCoins();
+				reward();
 			else
 				Singleton<Manager>.Instance.DisplayAlert("Purchase failed");
 		});

@@ -18,19 +18,6 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-public class UITable : MonoBehaviour
+public class UITable : UIGrid
 {
-	public float cellHeight = 100f;
-	public bool repositionNow;
-
-	void Update()
-	{
-		if (repositionNow) Reposition();
-	}
-
-	public void Reposition()
-	{
-		repositionNow = false;
-		NGUITools.LayOut(transform, cellHeight);
-	}
 }
