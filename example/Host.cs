@@ -119,7 +119,14 @@ public static class Host
 		BoxCollider col = go.GetComponent<BoxCollider>();
 		if (!go.activeInHierarchy) Console.WriteLine("refused: " + path + " is inactive");
 		else if (col != null && !col.enabled) Console.WriteLine("refused: " + path + " has its collider off");
-		else go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		else
+		{
+			// A tap is a click on the screen too: the mouse is down for this frame and up on the next.
+			Input.SetMouseButton(0, true);
+			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			Engine.Frame();
+			Input.SetMouseButton(0, false);
+		}
 	}
 
 	static void Swipe(string dir)
