@@ -60,29 +60,21 @@ public class Manager : Singleton<Manager> {
 		if(Instance != this)
 			return;
 
-		if(!PlayerPrefs.HasKey("UnlockedBikes") && bikePrices != null)
+		if(!PlayerPrefs.HasKey("UnlockedBikes"))
 			PlayerPrefsX.SetIntArray("UnlockedBikes", bikePrices);
 
 		userName = PlayerPrefs.GetString("UserName");
 
-		if(adsObject != null && adsObject.GetComponent<AdsStandIn>() != null)
-			adsObject.GetComponent<AdsStandIn>().onInterstitialClosed = InterstitialClosed;
+		adsObject.GetComponent<AdsStandIn>().onInterstitialClosed = InterstitialClosed;
 
 		// The menu reads appInfo in its Start, so it is asked here; it stays null when the server
 		// can't be reached.
-		if(!string.IsNullOrEmpty(serverUrl))
-		{
-			WWWForm form = new WWWForm();
-			form.AddField("function", "getAppInfo");
-			form.AddField("key", myAppKey);
-			WWW www = new WWW(serverUrl, form);
-			if(string.IsNullOrEmpty(www.error))
-			{
-				List<object> entries = Util.DeserializeScores(www.text);
-				if(entries != null && entries.Count > 0)
-					appInfo = entries[0] as Dictionary<string, object>;
-			}
-		}
+		WWWForm form = new WWWForm();
+		form.AddField("function", "getAppInfo");
+		form.AddField("key", myAppKey);
+		WWW www = new WWW(serverUrl, form);
+		if(string.IsNullOrEmpty(www.error))
+			appInfo = Util.DeserializeScores(www.text)[0] as Dictionary<string, object>;
 	}
 
 	public Transform FindTransform(Transform parent, string name)
@@ -125,10 +117,10 @@ public class Manager : Singleton<Manager> {
 	/// </summary>
 	public void LoadPictureAPI(string fbid, UITexture texture)
 	{
-		if(string.IsNullOrEmpty(fbid) || string.IsNullOrEmpty(picURL) || texture == null)
+		if(string.IsNullOrEmpty(fbid))
 			return;
 
-		StartCoroutine(LoadPicture(picURL.TrimEnd('/') + "/" + fbid + "/picture", texture, invitingFriends));
+		StartCoroutine(LoadPicture(picURL + "/" + fbid + "/picture", texture, invitingFriends));
 	}
 
 	IEnumerator LoadPicture(string url, UITexture texture, bool forInvite)
@@ -136,18 +128,11 @@ public class Manager : Singleton<Manager> {
 		WWW www = new WWW(url);
 		yield return www;
 
-		if(!string.IsNullOrEmpty(www.error) || texture == null)
+		if(!string.IsNullOrEmpty(www.error))
 			yield break;
 
-		Texture picture = www.texture;
-		if(picture != null)
-		{
-			if(forInvite)
-				inviteTextures.Add(picture);
-			else
-				downloadedTextures.Add(picture);
-			texture.mainTexture = picture;
-		}
+		(forInvite ? inviteTextures : downloadedTextures).Add(www.texture);
+		texture.mainTexture = www.texture;
 	}
 
 	public void DestroyDownloadedPictures()
@@ -219,8 +204,9 @@ public class Manager : Singleton<Manager> {
 		if(!string.IsNullOrEmpty(www.error))
 			return;
 
+		// An unknown fbid answers no entry.
 		List<object> entries = Util.DeserializeScores(www.text);
-		if(entries == null || entries.Count == 0)
+		if(entries.Count == 0)
 			return;
 
 		Dictionary<string, object> user = entries[0] as Dictionary<string, object>;
@@ -252,7 +238,7 @@ public class Manager : Singleton<Manager> {
 			return;
 
 		adCount++;
-		if(adCount % 3 == 0 && adsObject != null)
+		if(adCount % 3 == 0)
 		{
 			Time.timeScale = 0;
 			adsObject.SendMessage("ShowInterstitial");
