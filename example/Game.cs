@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 // The game scene (Game0, and Game1 once ads are removed): the player, the road and its pools, the in-game panels.
 public static partial class Scenes

@@ -68,11 +68,6 @@ public class EventDelegate
 		list.Add(new EventDelegate(callback));
 	}
 
-	public static void Add(List<EventDelegate> list, Callback callback)
-	{
-		if (list != null) list.Add(new EventDelegate(callback));
-	}
-
 	// By index, so a delegate may replace the list's contents while it runs.
 	public static void Execute(List<EventDelegate> list)
 	{

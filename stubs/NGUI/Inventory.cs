@@ -13,7 +13,6 @@ public class InvBaseItem
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
 	public GameObject attachment;
-	public Color color = Color.white;
 	public string iconName;
 }
 
@@ -132,8 +131,6 @@ public abstract class UIItemSlot : MonoBehaviour
 public class UIItemStorage : MonoBehaviour
 {
 	public int maxItemCount = 8;
-	public int maxRows = 4;
-	public int maxColumns = 4;
 	public List<InvGameItem> items = new List<InvGameItem>();
 
 	public InvGameItem GetItem(int slot) { return (slot >= 0 && slot < items.Count) ? items[slot] : null; }

@@ -10,13 +10,6 @@ public static class NGUITools
 		return go;
 	}
 
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Place(parent, go);
-		return go;
-	}
-
 	static void Place(GameObject parent, GameObject go)
 	{
 		if (parent == null) return;
@@ -37,10 +30,6 @@ public static class NGUITools
 	}
 
 	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-
-	public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-
-	public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 
 	// Inclusive of max.
 	public static int RandomRange(int min, int max)

@@ -5,16 +5,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum ForceMode { Force = 0 }
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, orthographicSize = 5f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float fieldOfView = 60f, orthographicSize = 5f;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 		public static Camera main => Engine.cameras.Find(c => c.enabled && !c.destroyed && !c.gameObject.asset && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera");
 		public float aspect => Screen.width * rect.width / (Screen.height * rect.height);
 		public Vector3 WorldToViewportPoint(Vector3 p)
@@ -32,28 +30,15 @@ namespace UnityEngine
 		}
 	}
 
-	public class Material : Object
-	{
-		public Color color = Color.white;
-		public Texture mainTexture;
-		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
-	}
-
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public bool isVisible { get; set; } = true;
-		public Material sharedMaterial;
-		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
 	}
 	public class BoxCollider : Collider
 	{
@@ -62,19 +47,14 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic, useGravity = true;
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
+		public bool isKinematic;
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { }
 	}
 
 	public class AnimationClip : Object
 	{
-		public float length { get; set; } = 1f;
-		public float frameRate = 30f;
+		public float length { get; } = 1f;
 		public WrapMode wrapMode;
-		public bool legacy = true;
 	}
 	public class TrackedReference { public static implicit operator bool(TrackedReference r) => !(r is null); }
 	[Serializable]
@@ -82,8 +62,7 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1f, time, weight, normalizedTime;
-		public int layer;
+		public float speed = 1f, time;
 		public bool enabled;
 		public WrapMode wrapMode;
 		public float length => clip == null ? 0 : clip.length;
@@ -91,7 +70,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		List<AnimationState> states = new List<AnimationState>();
 		[NonSerialized] List<AnimationState> queue = new List<AnimationState>();
@@ -100,14 +78,12 @@ namespace UnityEngine
 
 		public AnimationState this[string name] => states.Find(s => s.name == name);
 		public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
-		public int GetClipCount() => states.Count;
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip is null) { Debug.LogError("AddClip: clip is null"); return; }
 			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
 		}
-		public void RemoveClip(string name) => states.RemoveAll(s => s.name == name);
 		public bool Play() => !(clip is null) && Play(this[clip.name] != null ? clip.name : AddDefault());
 		string AddDefault() { AddClip(clip, clip.name); return clip.name; }
 		public bool Play(string animation)
@@ -130,8 +106,6 @@ namespace UnityEngine
 			if (isPlaying) queue.Add(s); else Begin(s, Time.timeD);
 			return s;
 		}
-		public void Stop() { if (current != null) current.enabled = false; current = null; queue.Clear(); }
-		public void Stop(string name) { if (current != null && current.name == name) Stop(); }
 		public bool isPlaying { get { Advance(); return current != null; } }
 		public bool IsPlaying(string name) { Advance(); return current != null && current.name == name; }
 
@@ -149,35 +123,24 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get; set; } = 1f;
-	}
+	public class AudioClip : Object { }
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip, lastPlayed;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
-		[NonSerialized] bool playing;
-		[NonSerialized] double endTime;
-		public bool isPlaying => playing && (loop || Time.realD < endTime);
-		public void Play() { if (clip is null) return; lastPlayed = clip; playing = true; endTime = Time.realD + clip.length; }
-		public void Stop() => playing = false;
-		public void Pause() => playing = false;
+		public float volume = 1f;
+		public bool loop;
+		public void Play() { if (clip is null) return; lastPlayed = clip; }
+		public void Pause() { }
 		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
 		public void PlayOneShot(AudioClip c, float volumeScale) { if (!(c is null)) lastPlayed = c; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool enableEmission = true, playOnAwake = true, loop = true;
-		public float emissionRate = 10f;
-		[NonSerialized] bool playing;
-		public bool isPlaying => playing;
-		public void Play(bool withChildren = true) { playing = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = true; }
-		public void Stop(bool withChildren = true) { playing = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = false; }
+		public bool enableEmission = true;
+		public void Play(bool withChildren = true) { }
+		public void Stop(bool withChildren = true) { }
 		public void Pause(bool withChildren = true) => Stop(withChildren);
-		public void Clear(bool withChildren = true) { }
 	}
 
 	public class Texture : Object
@@ -188,23 +151,14 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public void Apply() { }
-		// Reads the size from a PNG or JPEG header; anything else gives Unity's 8x8 placeholder and false.
+		// Reads the size from a PNG header; anything else gives Unity's 8x8 placeholder and false.
 		public bool LoadImage(byte[] data)
 		{
-			if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-			{ width = Be(data, 16, 4); height = Be(data, 20, 4); return true; }
-			if (data != null && data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
-				for (int i = 2; i + 9 < data.Length;)
-				{
-					if (data[i] != 0xFF) break;
-					int m = data[i + 1];
-					if (m >= 0xC0 && m <= 0xC3) { height = Be(data, i + 5, 2); width = Be(data, i + 7, 2); return true; }
-					i += 2 + Be(data, i + 2, 2);
-				}
-			width = height = 8;
-			return false;
+			bool png = data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
+			width = png ? Be(data, 16) : 8;
+			height = png ? Be(data, 20) : 8;
+			return png;
 		}
-		static int Be(byte[] d, int at, int n) { int v = 0; for (int i = 0; i < n; i++) v = (v << 8) | d[at + i]; return v; }
+		static int Be(byte[] d, int at) => d[at] << 24 | d[at + 1] << 16 | d[at + 2] << 8 | d[at + 3];
 	}
 }

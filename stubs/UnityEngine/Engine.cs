@@ -21,7 +21,6 @@ namespace UnityEngine
 		static List<(Object obj, double due)> destroys = new List<(Object, double)>();
 		static List<Action> nextFrame = new List<Action>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static List<string> sceneOrder = new List<string>();
 		static Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 		static bool inFrame;
 		static string pendingLoad;
@@ -29,7 +28,7 @@ namespace UnityEngine
 		const double Step = 0.02, Eps = 1e-7;
 
 		public static List<GameObject> Roots => new List<GameObject>(roots);
-		public static void RegisterScene(string name, Action build) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = build; }
+		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void NextFrame(Action a) => nextFrame.Add(a);
 		public static GameObject Prefab(string name) => new GameObject(name, null, true);
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
@@ -96,15 +95,12 @@ namespace UnityEngine
 		static void DoLoad(string name)
 		{
 			foreach (GameObject g in roots.ToArray()) if (!g.keep) DestroyNow(g);
-			Application.isLoadingLevel = true;
 			loading++;
 			try { scenes[name](); }
 			catch (Exception e) { LogError(e, "scene " + name); }
 			finally { loading--; }
 			Application.loadedLevelName = name;
-			Application.loadedLevel = sceneOrder.IndexOf(name);
 			foreach (GameObject g in roots.ToArray()) RefreshTree(g);
-			Application.isLoadingLevel = false;
 		}
 
 		internal static IEnumerable<GameObject> Tree(GameObject g, bool includeInactive)
@@ -201,7 +197,7 @@ namespace UnityEngine
 			try
 			{
 				object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
-				if (r is IEnumerator e) StartCoroutine(mb, e, m.Name);
+				if (r is IEnumerator e) StartCoroutine(mb, e);
 				return r;
 			}
 			catch (TargetInvocationException e) { LogError(e.InnerException, mb.GetType().Name + "." + m.Name); }
@@ -235,11 +231,11 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = mb, name = name, due = Time.timeD + time, rate = rate });
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!mb.go.activeInHierarchy || mb.destroyed) { Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!"); return null; }
-			var c = new Coroutine { routine = routine, owner = mb, methodName = methodName };
+			var c = new Coroutine { routine = routine, owner = mb };
 			coroutines.Add(c);
 			StepCoroutine(c);
 			return c;
@@ -259,7 +255,7 @@ namespace UnityEngine
 			object y = c.routine.Current;
 			c.resumeFrame = Time.frameCount + 1;
 			if (y is WaitForSeconds w) c.resumeTime = Time.timeD + w.seconds;
-			if (y is IEnumerator e2) y = StartCoroutine(c.owner, e2, null);
+			if (y is IEnumerator e2) y = StartCoroutine(c.owner, e2);
 			c.wait = y;
 		}
 		static bool Ready(Coroutine c)

@@ -6,10 +6,8 @@ namespace UnityEngine
 		internal static double timeD, realD, dtD;
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float time => (float)timeD;
-		public static float unscaledTime => (float)realD;
 		public static float realtimeSinceStartup => (float)realD;
 		public static int frameCount { get; private set; }
 
@@ -18,17 +16,15 @@ namespace UnityEngine
 			frameCount++;
 			dtD = step * timeScale;
 			deltaTime = (float)dtD;
-			unscaledDeltaTime = (float)step;
 			timeD += dtD;
 			realD += step;
 		}
-		internal static void Reset() { timeD = realD = dtD = 0; deltaTime = unscaledDeltaTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { timeD = realD = dtD = 0; deltaTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
 	public static class Screen
 	{
 		public static int width => 1280;
 		public static int height => 720;
-		public static float dpi => 160f;
 	}
 }

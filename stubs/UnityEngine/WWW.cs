@@ -13,20 +13,15 @@ namespace UnityEngine
 	{
 		List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 		public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))));
-		public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
 	}
 
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
-		public string url { get; }
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string error { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 		public bool isDone => true;
-		public float progress => 1f;
 		public string text => Encoding.UTF8.GetString(bytes);
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 
@@ -34,7 +29,6 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, form.data) { }
 		public WWW(string url, byte[] postData)
 		{
-			this.url = url;
 			try
 			{
 				var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
@@ -44,14 +38,11 @@ namespace UnityEngine
 					var ms = new MemoryStream();
 					resp.Content.ReadAsStream().CopyTo(ms);
 					bytes = ms.ToArray();
-					foreach (var h in resp.Headers.Concat(resp.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 					if (!resp.IsSuccessStatusCode) error = "HTTP " + (int)resp.StatusCode;
 				}
 			}
 			catch (Exception e) { error = e.Message; }
 		}
-		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-		public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
 		public void Dispose() { }
 	}
 }
