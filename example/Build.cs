@@ -175,6 +175,17 @@ public static partial class Scenes
 		return Tr(p + "Container/Scroll View");
 	}
 
+	// The global and friends tabs of a board, each switching to its own panel; returns the friends tab.
+	static UIButton Boards(string at, string global, string friends, GameObject block, string back, string limit)
+	{
+		UIButton g = Button(at + global), f = Button(at + friends);
+		Wire(at + global, util, "SwitchGlobalFacebook", g, f);
+		Scores(at, global, block, back, limit);
+		Wire(at + friends, util, "SwitchGlobalFacebook", f, g);
+		FriendScores(at, friends, block, back);
+		return f;
+	}
+
 	// The server's scores on a board, loaded by its tab and the other buttons: top ten (limit_top10) or the paged leaderboard.
 	static void Scores(string parent, string tab, GameObject row, string backPanel, string limit, params string[] buttons)
 	{

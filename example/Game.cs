@@ -225,11 +225,7 @@ public static partial class Scenes
 		lg.outTimeUI = Hidden(Panel("OutTimeUI"));
 		Add<UITexture>(o + "ProfilePic");
 		foreach (string l in new[] { "RankValue", "TotalCoins", "CoinsValue", "ScoreValue" }) Add<UILabel>(o + l);
-		UIButton global = Button(o + "Global"), friends = Button(o + "Friends");
-		Wire(o + "Global", util, "SwitchGlobalFacebook", global, friends);
-		Scores(o, "Global", server.leaderBoardBlock, A + "OutTimeUI", "limit_learderboard");
-		Wire(o + "Friends", util, "SwitchGlobalFacebook", friends, global);
-		FriendScores(o, "Friends", server.leaderBoardBlock, A + "OutTimeUI");
+		Boards(o, "Global", "Friends", server.leaderBoardBlock, A + "OutTimeUI", "limit_learderboard");
 		Wire(o + "MainMenu", util, "ClickedMainMenu");
 		Wire(o + "PlayAgain", util, "ClickedPlay");
 		Wire(o + "Share", util, "OnClickPostOnWall");

@@ -42,11 +42,7 @@ public static partial class Scenes
 		Add<UILabel>(m + "WelcomeRider");
 		Add<UILabel>(m + "Rank");
 		Add<UITexture>(m + "ProfilePic");
-		UIButton top = Button(m + "TOPSCORESBG"), friends = Button(m + "FRIENDSBG");
-		Wire(m + "TOPSCORESBG", util, "SwitchGlobalFacebook", top, friends);
-		Scores(m, "TOPSCORESBG", server.top10Block, A + "MainMenu", "limit_top10");
-		Wire(m + "FRIENDSBG", util, "SwitchGlobalFacebook", friends, top);
-		FriendScores(m, "FRIENDSBG", server.top10Block, A + "MainMenu");
+		UIButton friends = Boards(m, "TOPSCORESBG", "FRIENDSBG", server.top10Block, A + "MainMenu", "limit_top10");
 		Wire(m + "Play", util, "ClickedPlay");
 		Wire(m + "ChangeRider", maker, "OnClickRiders");
 		Wire(m + "ConnectToFb", util, "LoginFacebook", friends);
