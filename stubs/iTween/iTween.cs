@@ -29,10 +29,10 @@ public class iTween : MonoBehaviour
 		it.mTweens.Add(new Tween { kind = Kind.Move, start = target.transform.position, amount = position, time = time });
 	}
 
-	// Turns by amount * 360 degrees (iTween counts full turns) in local space.
+	// Turns by amount degrees in local space (Obstacle spins its child 22.5 degrees a step).
 	public static void RotateBy(GameObject target, Vector3 amount, float time)
 	{
-		For(target).mTweens.Add(new Tween { kind = Kind.Rotate, amount = amount * 360f, time = time });
+		For(target).mTweens.Add(new Tween { kind = Kind.Rotate, amount = amount, time = time });
 	}
 
 	// Shakes the local rotation by up to amount degrees, fading out, and returns to the start.
