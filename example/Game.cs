@@ -97,14 +97,16 @@ public static partial class Scenes
 		}
 	}
 
-	// A road piece (layer 9): its spline runs from marker child 0 to marker child 1, 110 ahead; then its mesh.
+	// A road piece (layer 9): its spline runs from marker child 0 to marker child 1, 110 ahead; then its mesh, boxed along the piece.
 	static GameObject Piece(string path)
 	{
 		GameObject p = Make(path);
 		p.layer = 9;
 		Make(p, "Start");
 		Make(p, "End").transform.localPosition = new Vector3(0, 0, 110);
-		Make(p, "Mesh", typeof(MeshRenderer));
+		BoxCollider mesh = Make(p, "Mesh", typeof(MeshRenderer), typeof(BoxCollider)).GetComponent<BoxCollider>();
+		mesh.center = new Vector3(0, 0, 55);
+		mesh.size = new Vector3(12, 1, 110);
 		p.AddComponent<SplineBend>();
 		p.AddComponent<FalseIfInvisible>();
 		return p;

@@ -76,7 +76,7 @@ public static class Host
 				Input.PressKey(KeyCode.Escape);
 				break;
 			case "hit": case "leave": Touch(arg, ev == "hit" ? "OnTriggerEnter" : "OnTriggerExit"); break;
-			case "offscreen": foreach (Renderer r in Find(arg).GetComponentsInChildren<Renderer>(true)) r.isVisible = false; break;
+			case "offscreen": Offscreen(Find(arg).GetComponentsInChildren<Renderer>(true)); break;
 			case "wait": Engine.RunSeconds(Number(arg)); return;
 			case "background": case "foreground": Pause(ev == "background"); break;
 			case "load": Application.LoadLevel(arg); break;
@@ -127,6 +127,14 @@ public static class Host
 			Engine.Frame();
 			Input.SetMouseButton(0, false);
 		}
+	}
+
+	// The renderers are in the camera's view for a frame, then out of it until their objects are activated again.
+	static void Offscreen(Renderer[] renderers)
+	{
+		foreach (Renderer r in renderers) r.isVisible = true;
+		Engine.Frame();
+		foreach (Renderer r in renderers) r.isVisible = false;
 	}
 
 	static void Swipe(string dir)

@@ -23,21 +23,10 @@ public class GameTests : HostTest
 
 	static string PathOf(GameObject g) => Host.PathOf(g.transform);
 
-	// The oldest road piece leaves the camera's view.
+	// The oldest road piece is forced out of the camera's view.
 	static void Offscreen(int n = 1)
 	{
 		for (int i = 0; i < n; i++) Do("offscreen " + PathOf(Gm.allLocations.GetChild(0).gameObject));
-	}
-
-	// Rides on, sending each piece behind the player off screen as the camera would.
-	static void Ride(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.5f)
-		{
-			Do("wait 0.5");
-			Vector3 p = Bike.transform.position;
-			if (Vector3.Distance(p, Gm.allLocations.GetChild(2).position) < Vector3.Distance(p, Gm.allLocations.GetChild(0).position)) Offscreen();
-		}
 	}
 
 	// Rides until the power-up shows on the road, then takes it.
@@ -48,6 +37,9 @@ public class GameTests : HostTest
 	}
 
 	static GameObject Obstacle() => Things.gameObstacles.First(o => o.activeInHierarchy);
+
+	// The obstacle a missile takes: the active one nearest the rider.
+	static GameObject Nearest() => Things.gameObstacles.Where(o => o.activeInHierarchy).OrderBy(o => Vector3.Distance(o.transform.position, Bike.transform.position)).First();
 
 	static void Crash()
 	{
@@ -134,7 +126,9 @@ public class GameTests : HostTest
 		Play();
 		Transform road0 = Gm.allLocations.GetChild(0);
 		Vector3 end = Things.pathPoints[^1];
-		Offscreen();
+		Do("wait 5");
+		Assert.True(road0.gameObject.activeSelf);
+		Do("wait 2");
 		Assert.False(road0.gameObject.activeSelf);
 		Transform piece = Gm.allLocations.GetChild(4);
 		Assert.StartsWith("Set", piece.name);
@@ -144,10 +138,11 @@ public class GameTests : HostTest
 		Assert.Equal(Gm.allLocations.GetChild(1).position, Find("Colliders/Collider0").transform.position);
 		Assert.Single(Things.gameObstacles);
 		Assert.Equal(3, Gm.opponentsList.Count);
-		Assert.Equal(110, Get<LatestGameScript>("OtherManager").distanceValue);
-		Offscreen(2);
+		LatestGameScript lg = Get<LatestGameScript>("OtherManager");
+		Assert.Equal(110, lg.distanceValue);
 		Vector3 o = Things.gameObstacles[0].transform.position, r = Gm.opponentsList[2].transform.position;
-		Do("wait 0.5");
+		Do("wait 6");
+		Assert.Equal(330, lg.distanceValue);
 		Assert.NotEqual(o, Things.gameObstacles[0].transform.position);
 		Assert.NotEqual(r, Gm.opponentsList[2].transform.position);
 	}
@@ -229,8 +224,8 @@ public class GameTests : HostTest
 		PlayerPrefs.SetInt("Misiles", 1);
 		Play();
 		Offscreen();
-		GameObject target = Things.gameObstacles[0];
-		while (Vector3.Distance(target.transform.position, Bike.transform.position) >= 200) Do("wait 0.2");
+		while (Vector3.Distance(Nearest().transform.position, Bike.transform.position) >= 200) Do("wait 0.2");
+		GameObject target = Nearest();
 		Do("tap " + P + "Fire");
 		Assert.Equal("bulletClip", Sound);
 		Assert.Equal("0", Text(P + "Fire/Count"));
@@ -254,12 +249,11 @@ public class GameTests : HostTest
 		Assert.Equal("0", Text(P + "Jet/Count"));
 		Assert.True(Active(P + "JetBar") && !Get<UIButton>(P + "Jet").isEnabled && !Active("Player/ParticleEmitters"));
 		Do("tilt 1");
-		Ride(2);
+		Do("wait 2");
 		Assert.Equal(6, Find("Player/PlayerMesh").transform.localPosition.x);
 		Assert.InRange(Find("Player/PlayerMesh").transform.localPosition.y, 3.5f, 4);
 		Assert.True(Gm.coinsList.Count(c => c.activeInHierarchy) >= 50);
-		Do("tilt 0");
-		Ride(8);
+		Do("tilt 0", "wait 8");
 		Assert.False(Things.flying);
 		Assert.True(Get<UIButton>(P + "Jet").isEnabled && Active("Player/ParticleEmitters") && !Active(P + "JetBar"));
 	}

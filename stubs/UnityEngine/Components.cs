@@ -10,7 +10,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, orthographicSize = 5f;
+		public float fieldOfView = 60f, orthographicSize = 5f, farClipPlane = 1000f;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public static Camera main => Engine.cameras.Find(c => c.enabled && !c.destroyed && !c.gameObject.asset && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera");
@@ -30,9 +30,30 @@ namespace UnityEngine
 		}
 	}
 
+	// Seen while its position, or its box where it has one, is not wholly behind the main camera nor wholly beyond its far plane.
+	// Setting isVisible forces it in or out of view until its object is activated again.
 	public class Renderer : Component
 	{
-		public bool isVisible { get; set; } = true;
+		internal bool? forced;
+		public bool isVisible
+		{
+			get
+			{
+				Camera cam = Camera.main;
+				if (forced.HasValue || cam == null) return forced ?? true;
+				BoxCollider b = GetComponent<BoxCollider>();
+				float near = float.MaxValue, far = float.MinValue;
+				for (int i = 0; i < (b == null ? 1 : 8); i++)
+				{
+					Vector3 p = b == null ? transform.position : b.transform.TransformPoint(b.center + Vector3.Scale(b.size * 0.5f, new Vector3(i % 2 * 2 - 1, i / 2 % 2 * 2 - 1, i / 4 * 2 - 1)));
+					float z = cam.WorldToViewportPoint(p).z;
+					near = Mathf.Min(near, z);
+					far = Mathf.Max(far, z);
+				}
+				return far > 0 && near < cam.farClipPlane;
+			}
+			set => forced = value;
+		}
 	}
 	public class MeshRenderer : Renderer { }
 

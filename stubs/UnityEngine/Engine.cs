@@ -127,7 +127,7 @@ namespace UnityEngine
 
 		internal static void ActivationChanged(GameObject g)
 		{
-			if (g.activeInHierarchy) foreach (GameObject o in Tree(g, false)) foreach (Component c in o.components) if (c is Renderer r) r.isVisible = true;
+			if (g.activeInHierarchy) foreach (GameObject o in Tree(g, false)) foreach (Component c in o.components) if (c is Renderer r) r.forced = null;
 			RefreshTree(g);
 		}
 		internal static void RefreshTree(GameObject g)
