@@ -68,8 +68,9 @@ public class FacebookLogin : MonoBehaviour
     } else {
       Singleton<Manager>.Instance.DisplayAlert ("Facebook Not Logged In");
       // A failed or cancelled login resumes the game, since the login overlay may have paused it
-      // through OnHideUnity.
+      // through OnHideUnity, and leaves no chat or share flag for the next login.
       Time.timeScale = 1;
+      isForChat = isToShare = false;
     }
   }
 

@@ -222,6 +222,7 @@ public class MakeUpPlayer: MonoBehaviour {
 		}
 		else
 		{
+			pickAndGo.SetActive(false);
 			priceLabel.SetActive(true);
 			unlockButton.gameObject.SetActive(true);
 			priceLabel.GetComponent<UILabel>().text = string.Empty + bikePrice;

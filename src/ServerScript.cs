@@ -527,18 +527,17 @@ public class ServerScript : MonoBehaviour {
 				
 				bool enable = false;
 				inviteCount = 0;
-				// The count is rebuilt from every toggle, including inactive ones. Only rows
-				// already built are counted, not the whole list.
-				UIToggle[] allToggles = inviteTable.GetComponentsInChildren<UIToggle>(true);
-				foreach (UIToggle togle in allToggles) {
-					if(togle.value) {
+				// The count is rebuilt from the "selected" flags of the whole list, rows not built
+				// yet included, as CheckAll and InviteFriendsMethod read them.
+				foreach(Dictionary<string, object> node in Singleton<Manager>.Instance.inviteFrndsList) {
+					if((node["selected"] as string) == "True") {
 						inviteCount++;
 						enable = true;
 					}
 				}
 				inviteFriends.Find("Send").GetComponent<UIButton>().isEnabled = enable;
-				// Check-all turns on only when every built row is selected.
-				if(inviteCount == allToggles.Length)
+				// Check-all turns on only when every friend is selected.
+				if(inviteCount == Singleton<Manager>.Instance.inviteFrndsList.Count)
 					checkAllToggle.value = true;
 				else
 					checkAllToggle.value = false;
@@ -563,9 +562,6 @@ public class ServerScript : MonoBehaviour {
 		
 		inviteFriends.Find("Close").GetComponent<UIButton>().isEnabled = true;
 		checkAllToggle.gameObject.GetComponent<UIButton>().isEnabled = true;
-		// Check-all is reset after each page loads, while new rows took its value when they were
-		// built.
-		checkAllToggle.value = false;
 	}
 	
 	IEnumerator LoadInviteFrndPicture(string name, string url, UITexture picTexture) {
@@ -590,8 +586,8 @@ public class ServerScript : MonoBehaviour {
 	
 	public void InviteFriendsMethod() {
 		
-		// ids is sized from inviteCount, which the toggles or CheckAll keep. The "selected" flags
-		// in inviteFrndsList decide which ids are copied.
+		// ids is sized from inviteCount, which the toggles or CheckAll keep from the "selected"
+		// flags in inviteFrndsList; those flags decide which ids are copied.
 		string[] ids = new string[inviteCount];
 		deleteFrnd = new List<object>();
 		int i = 0;

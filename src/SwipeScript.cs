@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A horizontal drag longer than 50 pixels sends OnSwipeLeft or OnSwipeRight to every receiver
-/// still alive.
+/// still alive. A release counts only after a press that this script saw.
 /// </summary>
 public class SwipeScript : MonoBehaviour {
 
@@ -10,15 +10,19 @@ public class SwipeScript : MonoBehaviour {
 
 	private Vector3 startPosition;
 
+	private bool pressed;
+
 	void Update()
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
 			startPosition = Input.mousePosition;
+			pressed = true;
 		}
 
-		if(Input.GetMouseButtonUp(0))
+		if(Input.GetMouseButtonUp(0) && pressed)
 		{
+			pressed = false;
 			Vector3 delta = Input.mousePosition - startPosition;
 			if(Mathf.Abs(delta.x) > 50 && Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
 			{

@@ -33,11 +33,11 @@ public class UtilX : MonoBehaviour {
 	void Start ()
 	{
 		// Only soundSlider is checked, so musicSlider must be set whenever it is. Unsaved keys
-		// read as 0, so the first launch shows both sliders at zero.
+		// read as full volume.
 		if(soundSlider!=null)
 		{
-			soundSlider.value =  PlayerPrefs.GetFloat("Sound");
-			musicSlider.value = PlayerPrefs.GetFloat("Music");
+			soundSlider.value =  PlayerPrefs.GetFloat("Sound", 1f);
+			musicSlider.value = PlayerPrefs.GetFloat("Music", 1f);
 		}
 		
 		store = uiRoot.Find("Store");

@@ -81,6 +81,10 @@ public class GameTests : HostTest
 		Assert.Null(Host.Lookup(A + "HitTutorial"));
 		Assert.False(Manager.Instance.tutorialFlag);
 		Assert.Equal(42.5f, Bike.targetMoveSpeed);
+		// The release of the tap that loads the next run is no swipe.
+		string shown = Do("tap " + P + "Pause", "tap " + A + "PauseTimeUI/MainMenu", "wait 2", "tap " + A + "MainMenu/Play", "wait 2");
+		Assert.DoesNotContain("Error", shown);
+		Assert.DoesNotContain(Rider.Cast<AnimationState>(), s => Rider.IsPlaying(s.name) && s.name.Contains("Right"));
 	}
 
 	[Fact]

@@ -61,7 +61,7 @@ public class MenuTests : HostTest
 		Do("tap " + M + "Garage", "tap " + G + "Right", "wait 2.1");
 		Assert.True(Active("Bikes/Chopper") && !Active("Bikes/Sports"));
 		Assert.Equal("2000", Text(G + "Price"));
-		Assert.True(Active(G + "UnlockBike") && Active(G + "PICK&GO"));
+		Assert.True(Active(G + "UnlockBike") && !Active(G + "PICK&GO"));
 		Do("tap " + G + "UnlockBike");
 		Assert.True(Active(A + "BuyCoins"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Bike"));
@@ -72,7 +72,7 @@ public class MenuTests : HostTest
 		Assert.Equal("500", Text(G + "CoinsYouHave"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Bike"));
 		Assert.Equal(0, PlayerPrefsX.GetIntArray("UnlockedBikes")[1]);
-		Assert.False(Active(G + "Price") || Active(G + "UnlockBike"));
+		Assert.False(Active(G + "Price") || Active(G + "UnlockBike") || !Active(G + "PICK&GO"));
 
 		Do("tap " + G + "Right", "wait 2.1", "tap " + G + "Back", "wait 2.1");
 		Assert.True(Active("Bikes/Chopper") && !Active("Bikes/Racer"));
@@ -129,6 +129,7 @@ public class MenuTests : HostTest
 	[Fact]
 	public void M6_Settings()
 	{
+		Assert.Equal((1f, 1f), (SoundManager.instance.soundSource.volume, SoundManager.instance.musicSource.volume));
 		Do("tap " + M + "Settings", "slide " + A + "Settings/Sound 0.25", "slide " + A + "Settings/Music 0.5");
 		Assert.Equal((0.25f, 0.5f), (SoundManager.instance.soundSource.volume, SoundManager.instance.musicSource.volume));
 		Assert.Equal((0.25f, 0.5f), (PlayerPrefs.GetFloat("Sound"), PlayerPrefs.GetFloat("Music")));
@@ -211,8 +212,8 @@ public class MenuTests : HostTest
 	{
 		Assert.True(Get<FacebookLogin>("FacebookObject").enabled);
 		FB.RefuseLogin = true;
-		Do("tap " + M + "ConnectToFb", "wait 0.1");
-		Assert.Equal(new[] { "Facebook Not Logged In" }, Alerts());
+		Do("tap " + M + "ConnectToFb", "tap " + M + "Share", "tap UI Root/ChatRoom/Login", "wait 0.1");
+		Assert.Equal(3, Alerts().Count(a => a == "Facebook Not Logged In"));
 		Assert.True(Active(M + "ConnectToFb"));
 
 		FB.RefuseLogin = false;
@@ -250,6 +251,13 @@ public class MenuTests : HostTest
 		Assert.Equal("Friend 8", Text(I + "Scroll View/Table/1/Name"));
 		Do("tap " + I + "Close");
 		Assert.False(Active(I + "Scroll View"));
+		// CheckAll selects the friends on later pages too, and loading a page keeps the selection.
+		Do("tap " + M + "InviteAndGetCoins", "wait 3", "toggle " + I + "CheckAll", "slide " + I + "Scroll Bar 1", "wait 1");
+		Do("toggle " + I + "Scroll View/Table/5/Check");
+		Assert.Equal("2200", Text(I + "RewardCoins"));
+		Assert.DoesNotContain("Error", Do("tap " + I + "Send", "wait 0.1"));
+		Assert.Equal(new[] { 7, 50, 50, 12 }, FB.SentRequests.Select(r => r.Length));
+		Assert.Equal("Friend 12", ((System.Collections.Generic.Dictionary<string, object>)Manager.Instance.inviteFrndsList.Single())["name"]);
 	}
 
 	[Fact]
