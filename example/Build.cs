@@ -134,6 +134,8 @@ public static partial class Scenes
 		util.uiRoot = Tr("UI Root/Anchor");
 		util.alertPrefab = Engine.Prefab("Alert");
 		Add<UILabel>(util.alertPrefab, "Text");
+		// Its Close button takes the alert that holds it away.
+		Make(util.alertPrefab, "Close", typeof(BoxCollider)).AddComponent<UIButton>().onClick.Add(new EventDelegate(() => Object.Destroy(UIButton.current.transform.parent.gameObject)));
 		server = Add<ServerScript>("ServerScript");
 		server.serverUrl = GameServer.Current.HelperUrl;
 		server.picURL = GameServer.Current.Url.TrimEnd('/');

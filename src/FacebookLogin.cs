@@ -92,9 +92,6 @@ public class FacebookLogin : MonoBehaviour
       GameObject.FindGameObjectWithTag ("GameController").SendMessage ("OnClickPostOnWall");
       isToShare = false;
     }
-    if (Application.loadedLevelName.Contains ("Menu")) {
-      GameObject.Find ("Player&BikeManager").SendMessage ("UpdateMainMenu");
-    }
     // Request player info
     FB.API ("me?fields=id,first_name,last_name,email,gender", HttpMethod.GET, APICallback);
   }
@@ -114,6 +111,9 @@ public class FacebookLogin : MonoBehaviour
     var profile = Util.DeserializeJSONProfile (result.Text);
     Singleton<Manager>.Instance.userName = profile ["first_name"];
     PlayerPrefs.SetString ("UserName", Singleton<Manager>.Instance.userName);
+    if (Application.loadedLevelName.Contains ("Menu")) {
+      GameObject.Find ("Player&BikeManager").SendMessage ("UpdateMainMenu");
+    }
     // Button actions are replayed only after the first name is stored, so they can read it; chat
     // and share flags block the replay.
     if (loadDataButton != null && !isForChat && !isToShare) {

@@ -65,8 +65,6 @@ public class Manager : Singleton<Manager> {
 
 		userName = PlayerPrefs.GetString("UserName");
 
-		adsObject.GetComponent<AdsStandIn>().onInterstitialClosed = InterstitialClosed;
-
 		// The menu reads appInfo in its Start, so it is asked here; it stays null when the server
 		// can't be reached.
 		WWWForm form = new WWWForm();

@@ -403,10 +403,13 @@ public class GameTests : HostTest
 		Assert.Contains("Ad: interstitial", said);
 		Assert.Equal(1, ads.interstitialsShown);
 		Assert.Equal(1, Time.timeScale);
+		// In the menu only the interstitial's close, by Manager's InterstitialClosed, restores time.
+		Do("load Menu0", "wait 0.5");
+		for (int i = 0; i < 3; i++) Do("tap " + A + "MainMenu/MyProfile", "tap " + A + "UserProfile/Back");
+		Assert.Equal((2, 1f), (ads.interstitialsShown, Time.timeScale));
 		PlayerPrefs.SetInt("RemoveAds", 1);
-		Do("wait 4");
-		for (int i = 0; i < 3; i++) Do("tap " + ProfileButton, "tap " + A + "UserProfile/Back", "wait 3.1");
-		Assert.Equal(1, ads.interstitialsShown);
+		for (int i = 0; i < 3; i++) Do("tap " + A + "MainMenu/MyProfile", "tap " + A + "UserProfile/Back");
+		Assert.Equal(2, ads.interstitialsShown);
 	}
 
 	static int Ahead => int.Parse(Text(P + "CompareFbScores/NameBg/Label")) + Manager.Instance.currentGameScore;

@@ -115,6 +115,8 @@ public class MenuTests : HostTest
 		InAppStore.SetPaidForTest(false);
 		Do("tap " + G + "Back", "tap " + M + "Store", "tap " + S + "SkipAds", "tap " + S + "Restore");
 		Assert.Equal(new[] { "Purchase failed", "Purchase failed", "Nothing to restore" }, Alerts());
+		Do("tap " + A + "Alert(Clone)/Close");
+		Assert.Equal(new[] { "Purchase failed", "Nothing to restore" }, Alerts());
 		Assert.Equal(0, PlayerPrefs.GetInt("RemoveAds"));
 		InAppStore.SetPaidForTest(true);
 		Do("tap " + S + "SkipAds");
@@ -224,7 +226,6 @@ public class MenuTests : HostTest
 		Assert.Equal("22", Text(M + "Rank"));
 		Assert.NotNull(Get<UITexture>(M + "ProfilePic").mainTexture);
 		Assert.Equal(7, Rows(M + "FRIENDSBGPanel/Container/Scroll View/"));
-		Do("load Menu0", "wait 0.1");
 		Assert.Equal("WELCOME Alex", Text(M + "WelcomeRider"));
 
 		Do("tap " + M + "Logout");

@@ -1,12 +1,11 @@
-// Stands in for the banner and interstitial ad plugin on Manager.adsObject: shows nothing, logs and counts what it is asked.
-using System;
+// Stands in for the banner and interstitial ad plugin on Manager.adsObject: shows nothing, logs and counts what it is asked,
+// and tells its parent (the Manager) that an interstitial closed by the message InterstitialClosed.
 using UnityEngine;
 
 public class AdsStandIn : MonoBehaviour
 {
 	public int bannersShown;
 	public int interstitialsShown;
-	public Action onInterstitialClosed;
 
 	public void ShowBanner()
 	{
@@ -18,6 +17,6 @@ public class AdsStandIn : MonoBehaviour
 	{
 		Debug.Log("Ad: interstitial");
 		interstitialsShown++;
-		Engine.NextFrame(() => { if (onInterstitialClosed != null) onInterstitialClosed(); });
+		Engine.NextFrame(() => transform.parent.SendMessage("InterstitialClosed"));
 	}
 }
