@@ -405,11 +405,17 @@ public class GameTests : HostTest
 		Assert.Equal(1, Time.timeScale);
 		// In the menu only the interstitial's close, by Manager's InterstitialClosed, restores time.
 		Do("load Menu0", "wait 0.5");
-		for (int i = 0; i < 3; i++) Do("tap " + A + "MainMenu/MyProfile", "tap " + A + "UserProfile/Back");
+		OwnProfileThrice();
 		Assert.Equal((2, 1f), (ads.interstitialsShown, Time.timeScale));
 		PlayerPrefs.SetInt("RemoveAds", 1);
-		for (int i = 0; i < 3; i++) Do("tap " + A + "MainMenu/MyProfile", "tap " + A + "UserProfile/Back");
+		OwnProfileThrice();
 		Assert.Equal(2, ads.interstitialsShown);
+	}
+
+	// Three ad calls in the menu: the own profile opened and closed three times.
+	static void OwnProfileThrice()
+	{
+		for (int i = 0; i < 3; i++) Do("tap " + A + "MainMenu/MyProfile", "tap " + A + "UserProfile/Back");
 	}
 
 	static int Ahead => int.Parse(Text(P + "CompareFbScores/NameBg/Label")) + Manager.Instance.currentGameScore;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -258,7 +259,7 @@ public class MenuTests : HostTest
 		Assert.Equal("2200", Text(I + "RewardCoins"));
 		Assert.DoesNotContain("Error", Do("tap " + I + "Send", "wait 0.1"));
 		Assert.Equal(new[] { 7, 50, 50, 12 }, FB.SentRequests.Select(r => r.Length));
-		Assert.Equal("Friend 12", ((System.Collections.Generic.Dictionary<string, object>)Manager.Instance.inviteFrndsList.Single())["name"]);
+		Assert.Equal("Friend 12", ((Dictionary<string, object>)Manager.Instance.inviteFrndsList.Single())["name"]);
 	}
 
 	[Fact]

@@ -45,7 +45,7 @@ namespace UnityEngine
 				float near = float.MaxValue, far = float.MinValue;
 				for (int i = 0; i < (b == null ? 1 : 8); i++)
 				{
-					Vector3 p = b == null ? transform.position : b.transform.TransformPoint(b.center + Vector3.Scale(b.size * 0.5f, new Vector3(i % 2 * 2 - 1, i / 2 % 2 * 2 - 1, i / 4 * 2 - 1)));
+					Vector3 p = b == null ? transform.position : transform.TransformPoint(b.center + Vector3.Scale(b.size * 0.5f, new Vector3(i % 2 * 2 - 1, i / 2 % 2 * 2 - 1, i / 4 * 2 - 1)));
 					float z = cam.WorldToViewportPoint(p).z;
 					near = Mathf.Min(near, z);
 					far = Mathf.Max(far, z);
