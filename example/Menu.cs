@@ -87,6 +87,8 @@ public static partial class Scenes
 		Scores(l, "Global", server.leaderBoardBlock, A + "Leaderboard", "limit_learderboard", A + "MainMenu/Leaderboard");
 		Wire(l + "Friends", util, "LeaderBoardShow", friends, global, invite);
 		FriendScores(l, "Friends", server.leaderBoardBlock, A + "Leaderboard");
+		Make(l + "InvitePanel/Container");
+		Wire(l + "Invite", util, "LeaderBoardShow", invite, global, friends);
 		Wire(l + "Invite", server, "OnClickChallengeOrInvite");
 		Go(l + "Back", "Leaderboard", "MainMenu");
 	}

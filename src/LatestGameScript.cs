@@ -445,7 +445,7 @@ public class LatestGameScript : MonoBehaviour {
 
 		saveMeUI.SetActive(false);
 		// doesn't save the player from death so move to end screen
-		if(gameScore>personalOldScore && PlayerPrefs.GetInt("PersonalBestScore")!=0){
+		if(gameScore>personalOldScore && personalOldScore!=0){
 			showHighScoreUI.SetActive(true);
 			highScoreObject.SetActive(true);
 		}else{
@@ -807,8 +807,8 @@ public class LatestGameScript : MonoBehaviour {
 		// If no video is available, try the other networks till end of queue and then show no video is available.
 		int networkCount=0;
 		while(true){
-			// Post-increment rotates the starting network between calls. Cases 1 and 2 reset it to
-			// 0, so the next call starts at case 0 again.
+			// Post-increment rotates the starting network between calls. Case 2, and a video shown
+			// by case 1, reset it to 0, so the next call starts at case 0 again.
 			switch(videoAdValue++){
 			case 0:
 				string zoneId="YOUR_ADCOLONY_ZONE_ID";
@@ -822,8 +822,8 @@ public class LatestGameScript : MonoBehaviour {
 				}
 				break ;
 			case 1:
-				videoAdValue=0;
 				if(Advertisement.IsReady("saveMeVideo")){
+					videoAdValue=0;
 					Advertisement.Show("saveMeVideo",new ShowOptions{
 						resultCallback = (result) => {
 							// Only a finished video revives the player; a skipped or failed video

@@ -141,7 +141,9 @@ public class OpponentChild : MonoBehaviour
 
 	void OnDisable()
 	{
-		// Also cancels a pending WaitAMoment.
+		// Also cancels a pending WaitAMoment, and the coroutines stop here too, so their flags are
+		// cleared for the next enable.
 		CancelInvoke();
+		outOfControl = isAnimationPlaying = false;
 	}
 }

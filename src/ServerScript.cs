@@ -99,8 +99,8 @@ public class ServerScript : MonoBehaviour {
 		                }
 
 		                // In the top-10 view, when friends is not clicked, a "my rank" line is
-		                // added for every entry in the result.
-		                if(limit == limit_top10 && Singleton<GameThings>.Instance.friendsClicked == false){
+		                // added for the user's own entry in the result.
+		                if(limit == limit_top10 && Singleton<GameThings>.Instance.friendsClicked == false && fbid == PlayerPrefs.GetString("fbid")){
 			                textBlock.GetComponent<UILabel>().text = "MY RANK IS -"+entry["rank"]+"  SCORE- " + entry["score"];
 			                GameObject TESTTEXT = (GameObject)Instantiate(textBlock);
 							TESTTEXT.transform.parent = scrollView.Find("My rank");
@@ -225,6 +225,7 @@ public class ServerScript : MonoBehaviour {
 			if (result.Error != null)
 			{
 				scrollView.Find("ConnectToFb").gameObject.SetActive(true);
+				loading.gameObject.SetActive(false);
 				Util.LogError(result.Error);
 				return;
 			}
@@ -432,6 +433,11 @@ public class ServerScript : MonoBehaviour {
 				Destroy(inviteTable.GetChild(i).gameObject);
 		
 		inviteFriends.Find("RewardCoins").GetComponent<UILabel>().text = "0";
+		// The rows are built again unticked, so no friend stays selected from the last opening.
+		inviteCount = 0;
+		checkAllToggle.value = false;
+		foreach(Dictionary<string, object> node in Singleton<Manager>.Instance.inviteFrndsList)
+			node["selected"] = "False";
 
 		inviteFriends.Find("Loading").gameObject.SetActive(true);
 		inviteFriends.Find("Send").GetComponent<UIButton>().isEnabled = false;
@@ -454,6 +460,11 @@ public class ServerScript : MonoBehaviour {
 					}
 					
 					StartCoroutine(LoadInviteFriends());
+					// The first fetch shows the empty-list note once its answer is in.
+					if(Singleton<Manager>.Instance.inviteFrndsList.Count == 0) {
+						inviteFriends.Find("Note").gameObject.SetActive(true);
+						checkAllToggle.gameObject.GetComponent<UIButton>().isEnabled = false;
+					}
 				}
 				else {
 					Util.LogError(result.Error);
@@ -466,8 +477,7 @@ public class ServerScript : MonoBehaviour {
 			inviteFriends.Find("Scroll View").gameObject.SetActive(true);
 		}
 
-		// This check runs right after the request is started, so on the first fetch it sees the
-		// state from before the callback.
+		// Later openings check the stored copy here; the first fetch checks in its callback.
 		if(Singleton<Manager>.Instance.inviteFrndsList.Count == 0 && Singleton<Manager>.Instance.isInviteDataDownloaded) {
 			inviteFriends.Find("Note").gameObject.SetActive(true);
 			checkAllToggle.gameObject.GetComponent<UIButton>().isEnabled = false;

@@ -208,7 +208,7 @@ public class SimpleController : MonoBehaviour
 	{
 		if(moveSpeed > 2 && Mathf.Abs(inputValue-prevAccel)>0.3f && !Singleton <GameThings>.Instance.flying)
 		{
-			prevAccel=Mathf.Abs(inputValue);
+			prevAccel=inputValue;
 			SoundManager.instance.PlaySkidClip();
 		}
 	}

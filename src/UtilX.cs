@@ -283,6 +283,7 @@ public class UtilX : MonoBehaviour {
 		// Panels are siblings named after the button plus Panel, each with a Container child.
 		first.transform.parent.Find(first.name + "Panel").Find("Container").gameObject.SetActive(true);
 		second.transform.parent.Find(second.name + "Panel").Find("Container").gameObject.SetActive(false);
+		third.transform.parent.Find(third.name + "Panel").Find("Container").gameObject.SetActive(false);
 	
 	}
 	

@@ -102,6 +102,13 @@ public class GameTests : HostTest
 		Do("wait 1.1");
 		Assert.Equal("1", Text(P + "ScoreEnergy/BoostValue"));
 		Assert.True(Bike.moveSpeed > before + 5);
+		// A steady left tilt skids once, not at every sound check.
+		Do("tilt -0.2", "wait 0.2");
+		Assert.Equal("skidClip", Sound);
+		SoundManager.instance.soundSource.lastPlayed = null;
+		Do("wait 0.4");
+		Assert.Null(SoundManager.instance.soundSource.lastPlayed);
+		Do("tilt 0");
 		float v = Bike.moveSpeed;
 		Do("release " + P + "Boost");
 		Assert.InRange(Bike.moveSpeed, v / 1.25f, v / 1.25f + 0.5f);
@@ -327,6 +334,7 @@ public class GameTests : HostTest
 	[Fact]
 	public void G12_RunEnd()
 	{
+		PlayerPrefs.SetInt("PersonalBestScore", 10);
 		Play();
 		Crash();
 		Do("wait 11.2");
@@ -528,6 +536,9 @@ public class GameTests : HostTest
 		PlayerPrefs.SetInt("PersonalBestScore", 100000);
 		Play();
 		CrashToOptions();
+		HZIncentivizedAd.videoAvailable = true;
+		Assert.Contains("Heyzap video finished", Do("tap " + S + "SaveOptions/Video"));
+		HZIncentivizedAd.videoAvailable = false;
 		Do("tap " + S + "SaveOptions/Video");
 		Assert.True(Active(A + "NoVideoAvailable"));
 		Do("wait 2.1");

@@ -161,6 +161,10 @@ public class MenuTests : HostTest
 		Assert.Equal(("Global", "FriendsSelected"), (Get<UIButton>(L + "Global").normalSprite, Get<UIButton>(L + "Friends").normalSprite));
 		Assert.True(!Active(L + "GlobalPanel/Container") && Active(L + "FriendsPanel/Container"));
 		Assert.False(Get<UIButton>(L + "Friends").isEnabled);
+		Do("tap " + L + "Invite", "wait 0.2");
+		Assert.True(Active(L + "InvitePanel/Container") && !Active(L + "FriendsPanel/Container"));
+		Do("tap " + A + "InviteFriends/Close", "tap " + L + "Global");
+		Assert.False(Active(L + "InvitePanel/Container"));
 
 		Do("tap " + L + "Back", "tap " + M + "FRIENDSBG");
 		Assert.Equal("FRIENDSBGSelected", Get<UIButton>(M + "FRIENDSBG").normalSprite);
@@ -177,8 +181,10 @@ public class MenuTests : HostTest
 		Assert.False(Active(Top + "Grid/00001/iOS"));
 		Assert.NotNull(Get<UITexture>(Glob + "Grid/00001/pic").mainTexture);
 		Assert.True(Active(Glob + "EndOfPlayers"));
-		Assert.Equal(10, Find(Top + "My rank").transform.childCount);
-		Assert.Equal("MY RANK IS -1  SCORE- 24000", Find(Top + "My rank").transform.GetChild(0).GetComponent<UILabel>().text);
+		Assert.Equal(0, Find(Top + "My rank").transform.childCount);
+		PlayerPrefs.SetString("fbid", "20002");
+		Do("load Menu0", "wait 0.1");
+		Assert.Equal("MY RANK IS -2  SCORE- 19500", Find(Top + "My rank").transform.Cast<Transform>().Single().GetComponent<UILabel>().text);
 	}
 
 	[Fact]
@@ -251,6 +257,10 @@ public class MenuTests : HostTest
 		Assert.Equal(113, Manager.Instance.inviteFrndsList.Count);
 		Do("tap " + M + "InviteAndGetCoins", "wait 3");
 		Assert.Equal("Friend 8", Text(I + "Scroll View/Table/1/Name"));
+		for (int i = 1; i <= 5; i++) Do("toggle " + I + "Scroll View/Table/" + i + "/Check");
+		// Friends ticked before a Close are no longer selected at the next opening.
+		Do("tap " + I + "Close", "tap " + M + "InviteAndGetCoins", "wait 3", "toggle " + I + "Scroll View/Table/1/Check");
+		Assert.Equal("0", Text(I + "RewardCoins"));
 		Do("tap " + I + "Close");
 		Assert.False(Active(I + "Scroll View"));
 		// CheckAll selects the friends on later pages too, and loading a page keeps the selection.
