@@ -110,13 +110,13 @@ public class BikeAndPlayer : MonoBehaviour {
 	    }
 	    
 	    //SLOW DOWN THE BIKE ANIMATION A LITTLE
-	    foreach (AnimationState q in bikeAnim) {
-		q.speed = 0.55f;
+	    foreach (AnimationState state in bikeAnim) {
+		state.speed = 0.55f;
 	    }
 	    
 	    //SLOW DOWN THE RIDER ANIMATION as well like bike
-	    foreach (AnimationState q in riderAnim) {
-		q.speed = 0.55f;
+	    foreach (AnimationState state in riderAnim) {
+		state.speed = 0.55f;
 	    }
 	    
 	    //SETUP THE ANIMATION
@@ -162,13 +162,13 @@ public class BikeAndPlayer : MonoBehaviour {
 		
 		float inPutValue = playerController.inputValue;
 		
-		Vector3 numVec = thisTransform.localEulerAngles;
+		Vector3 angles = thisTransform.localEulerAngles;
 	    // At full input of 1, the target roll is -25 degrees and the target yaw is 18 degrees, so
 	    // the bike rolls against the direction it turns.
-	    numVec.z = Mathf.LerpAngle (numVec.z, -inPutValue * 25f, 10f * Time.deltaTime);
-		numVec.y = Mathf.LerpAngle (numVec.y, inPutValue * 18f, 10f * Time.deltaTime);
+	    angles.z = Mathf.LerpAngle (angles.z, -inPutValue * 25f, 10f * Time.deltaTime);
+		angles.y = Mathf.LerpAngle (angles.y, inPutValue * 18f, 10f * Time.deltaTime);
 
-		thisTransform.localEulerAngles = numVec;
+		thisTransform.localEulerAngles = angles;
 
 		// Inputs between -0.1 and 0.1 count as centred, and steering clips never interrupt a hit
 		// move or a stunt.
@@ -197,7 +197,7 @@ public class BikeAndPlayer : MonoBehaviour {
 	    ragdollClone.transform.parent = transform;
 	    bike.AddComponent<BoxCollider> ();
 	    
-	    bikePhysics.GetComponent<Rigidbody> ().AddForce (new Vector3 (flyingValue, 200, 500));
+	    bikePhysics.AddForce (new Vector3 (flyingValue, 200, 500));
 	    ragdollClone.GetComponentInChildren<Rigidbody> ().AddForce (new Vector3 (flyingValue, 1400, 1200));
 	    
 	    rider.SetActive (false);
@@ -272,13 +272,13 @@ public class BikeAndPlayer : MonoBehaviour {
 	}
 
 	public IEnumerator PlayAnimation (string animString) {
-	    GameObject 	tempObject= null;
+	    GameObject 	moveObject= null;
 
 	    // Every move except "Hurt" needs a child under the rider with the same name, which is
 	    // shown for 0.5 seconds.
 	    if (!animString.Contains ("Hurt")) {
-		tempObject = Singleton<Manager>.Instance.FindTransform (rider.transform, animString).gameObject;
-		tempObject.SetActive (true);
+		moveObject = Singleton<Manager>.Instance.FindTransform (rider.transform, animString).gameObject;
+		moveObject.SetActive (true);
 	    }
 
 	    animationPlaying = true;
@@ -288,12 +288,12 @@ public class BikeAndPlayer : MonoBehaviour {
 
 	    yield return new WaitForSeconds (0.5f);
 	    
-	    if (tempObject != null) {
-		tempObject.SetActive (false);
+	    if (moveObject != null) {
+		moveObject.SetActive (false);
 	    }
 	    animationPlaying = false;
 
-	    tempObject = null;
+	    moveObject = null;
 	}
 
 	public IEnumerator PlayStunt (string animString) {

@@ -96,21 +96,20 @@ public class CompareFbScores : MonoBehaviour
 	int TakeLeastFriendData()
 	{
 		
-		object dic = scores[scores.Count - totalBeats];
 		int newCheckScore=0;
-		Dictionary<string, object> dic1 = (Dictionary<string, object>)dic;
+		Dictionary<string, object> entry = (Dictionary<string, object>)scores[scores.Count - totalBeats];
 		if (Singleton<Manager>.Instance.playType == "friends")
 		{	
-			Dictionary<string, object> userid = (Dictionary<string, object>)dic1["user"];
-			Singleton<Manager>.Instance.LoadPictureAPI((string)userid["id"],thisTexture);
-			newCheckScore = int.Parse(dic1["score"].ToString()); 
+			Dictionary<string, object> user = (Dictionary<string, object>)entry["user"];
+			Singleton<Manager>.Instance.LoadPictureAPI((string)user["id"],thisTexture);
+			newCheckScore = int.Parse(entry["score"].ToString()); 
 		}
 		if (Singleton<Manager>.Instance.playType == "global")
 		{
-			newCheckScore = int.Parse(dic1["score"].ToString());
+			newCheckScore = int.Parse(entry["score"].ToString());
 			// The button's name carries the fbid of the player being chased.
-			profileButton.name = (string)dic1["fbid"];
-			Singleton<Manager>.Instance.LoadPictureAPI((string)dic1["fbid"],thisTexture);
+			profileButton.name = (string)entry["fbid"];
+			Singleton<Manager>.Instance.LoadPictureAPI((string)entry["fbid"],thisTexture);
 		}
 		return newCheckScore;
 	}
@@ -121,7 +120,7 @@ public class CompareFbScores : MonoBehaviour
 		yield return www;	
 		if (www.error == null)
 		{
-				scores = Util.DeserializeScores(www.text.ToString());
+				scores = Util.DeserializeScores(www.text);
 				isComparingStarted = true;
 			   //1=connect
 				internetValue = 1;

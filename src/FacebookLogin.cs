@@ -124,7 +124,7 @@ public class FacebookLogin : MonoBehaviour
     }
   }
 
-  delegate void LoadPictureCallback1 (Texture texture);
+  delegate void LoadPictureCallback (Texture texture);
 
   void MyPictureCallback (Texture texture)
   {
@@ -136,7 +136,7 @@ public class FacebookLogin : MonoBehaviour
     }
   }
 
-  void LoadPictureUserAPI (string url, LoadPictureCallback1 callback)
+  void LoadPictureUserAPI (string url, LoadPictureCallback callback)
   {
     FB.API (url, HttpMethod.GET, result => {
       if (result.Error != null) {
@@ -145,11 +145,11 @@ public class FacebookLogin : MonoBehaviour
       }
 
       string profilePicAssetPath = Util.DeserializePictureURLString (result.Text);
-      StartCoroutine (LoadPictureEnumerator1 (profilePicAssetPath, callback));
+      StartCoroutine (LoadPictureEnumerator (profilePicAssetPath, callback));
     });
   }
 
-  IEnumerator LoadPictureEnumerator1 (string url, LoadPictureCallback1 callback)
+  IEnumerator LoadPictureEnumerator (string url, LoadPictureCallback callback)
   {
     WWW www = new WWW (url);
     yield return www;

@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	void CreateObstacleAt(Vector3 position)
 	{
-		GameObject newObstacle = Singleton<GameThings>.Instance.gameObstacles.Find(AnyObstacleFree);
+		GameObject newObstacle = Singleton<GameThings>.Instance.gameObstacles.Find(AnyObjectFree);
 		
 		if(newObstacle)
 		{
@@ -338,12 +338,12 @@ public class GameManager : MonoBehaviour {
 	
 	void CreateOpponentAt(Vector3 position)
 	{
-		GameObject newObstacle = opponentsList.Find(AnyObstacleFree);
+		GameObject newOpponent = opponentsList.Find(AnyObjectFree);
 		
-		if(newObstacle)
+		if(newOpponent)
 		{
-			newObstacle.SetActive(true);
-			newObstacle.transform.position = position;
+			newOpponent.SetActive(true);
+			newOpponent.transform.position = position;
 		}
 		else
 		{
@@ -351,39 +351,39 @@ public class GameManager : MonoBehaviour {
 			// placed.
 			if(opponentsList.Count < 8)
 			{
-				newObstacle = (GameObject)Instantiate(opponents[Random.Range(0, opponents.Length)], position, Quaternion.identity);
-				opponentsList.Add(newObstacle);
+				newOpponent = (GameObject)Instantiate(opponents[Random.Range(0, opponents.Length)], position, Quaternion.identity);
+				opponentsList.Add(newOpponent);
 			}
 		}
 		
-		if(newObstacle != null)
-			newObstacle.transform.parent = dynamicThings;
+		if(newOpponent != null)
+			newOpponent.transform.parent = dynamicThings;
 		
-		newObstacle = null;
+		newOpponent = null;
 	}
 	
 	/// <summary>
 	/// Pool rule: an object is free once it is inactive in the hierarchy.
 	/// </summary>
-	bool AnyObstacleFree(GameObject obst) { return !obst.activeInHierarchy; }
+	bool AnyObjectFree(GameObject pooledObject) { return !pooledObject.activeInHierarchy; }
 	
 	GameObject CreateCoinAT(Vector3 position)
 	{
-		GameObject newObstacle = coinsList.Find(AnyObstacleFree);
+		GameObject newCoin = coinsList.Find(AnyObjectFree);
 		
-		if(newObstacle)
+		if(newCoin)
 		{
-			newObstacle.SetActive(true);
-			newObstacle.transform.position = position;
+			newCoin.SetActive(true);
+			newCoin.transform.position = position;
 		}
 		else
 		{
-			newObstacle = (GameObject)Instantiate(coinPrefab, position, Quaternion.identity);
-			coinsList.Add(newObstacle);
+			newCoin = (GameObject)Instantiate(coinPrefab, position, Quaternion.identity);
+			coinsList.Add(newCoin);
 		}
 		
-		newObstacle.transform.parent = dynamicThings;
-		return newObstacle;
+		newCoin.transform.parent = dynamicThings;
+		return newCoin;
 	}
 	
 	//*****DIRECTION CONTROLS
@@ -423,16 +423,16 @@ public class GameManager : MonoBehaviour {
 			// points must exist first.
 			if(createCoinInTheAir && Singleton<GameThings>.Instance.pathPoints.Count > 2)
 			{
-				Transform tempCoin = CreateCoinAT(Singleton<GameThings>.Instance.pathPoints[Singleton<GameThings>.Instance.pathPoints.Count-2]).transform;
+				Transform coin = CreateCoinAT(Singleton<GameThings>.Instance.pathPoints[Singleton<GameThings>.Instance.pathPoints.Count-2]).transform;
 				
-				tempCoin.LookAt(vect);
-				tempCoin.Translate(Vector3.left * xTrans);
-				tempCoin.Translate(Vector3.up);
+				coin.LookAt(vect);
+				coin.Translate(Vector3.left * xTrans);
+				coin.Translate(Vector3.up);
 				
 				if(Singleton<GameThings>.Instance.flyingValue > 0)
-					tempCoin.Translate(Vector3.up * 4.5f);
+					coin.Translate(Vector3.up * 4.5f);
 					
-				tempCoin = null;
+				coin = null;
 			}
 		}
 	
@@ -479,21 +479,21 @@ public class GameManager : MonoBehaviour {
 		
 		Invoke("DisableGun", 3.0f);
 		
-		GameObject newObstacle = bulletList.Find(AnyObstacleFree);
+		GameObject newBullet = bulletList.Find(AnyObjectFree);
 		
-		if(newObstacle)
+		if(newBullet)
 		{
-			newObstacle.SetActive(true);
-			newObstacle.transform.position = position;
+			newBullet.SetActive(true);
+			newBullet.transform.position = position;
 		}
 		else
 		{
-			newObstacle = (GameObject)Instantiate(bulletPrefab, position, Quaternion.identity);
-			bulletList.Add(newObstacle);
+			newBullet = (GameObject)Instantiate(bulletPrefab, position, Quaternion.identity);
+			bulletList.Add(newBullet);
 		}
 		
 		// Marking the target finished keeps FindClosestObstacle from picking it again.
-		newObstacle.GetComponent<BulletScript>().target = targetObstacle.transform.GetChild(0);
+		newBullet.GetComponent<BulletScript>().target = targetObstacle.transform.GetChild(0);
 		targetObstacle.GetComponent<Obstacle>().finish = true;
 		
 		targetObstacle = null;
@@ -502,9 +502,9 @@ public class GameManager : MonoBehaviour {
 	public void BulletMethod() 
 	{
 		// Missiles are used up only when a target is found.
-		int TempValue = PlayerPrefs.GetInt("Misiles");
+		int missileCount = PlayerPrefs.GetInt("Misiles");
 		
-		if(TempValue > 0)
+		if(missileCount > 0)
 		{
 			GameObject targetObstacle = FindClosestObstacle();
 			
@@ -512,8 +512,8 @@ public class GameManager : MonoBehaviour {
 			{
 				SoundManager.instance.PlayBulletClip();
 				
-				PlayerPrefs.SetInt("Misiles", --TempValue);
-				otherManager.misilesLabel.text = TempValue.ToString();
+				PlayerPrefs.SetInt("Misiles", --missileCount);
+				otherManager.misilesLabel.text = missileCount.ToString();
 				
 				CreateBulletAt(playerGun.transform.position+Vector3.up, targetObstacle);
 			}
@@ -583,13 +583,13 @@ public class GameManager : MonoBehaviour {
 			
 			startPoint = Singleton<GameThings>.Instance.pathPoints[index];
 			
-			Transform tempCoin = CreateCoinAT(startPoint).transform;
+			Transform coin = CreateCoinAT(startPoint).transform;
 			
 			// Needs about 62 points after startPoint's index, or the index runs past the list.
-			tempCoin.LookAt(Singleton<GameThings>.Instance.pathPoints[++index]);
-			tempCoin.Translate(xTrans, 5.5f, 0f);
+			coin.LookAt(Singleton<GameThings>.Instance.pathPoints[++index]);
+			coin.Translate(xTrans, 5.5f, 0f);
 			
-			tempCoin = null;
+			coin = null;
 			
 			yield return new WaitForSeconds (0.025f);
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HitTutorialScript : MonoBehaviour {
 
-	int someValue;
+	int tutorialStep;
 	public GameObject container;
 	
 	Transform leftOne, rightOne;
@@ -19,7 +19,7 @@ public class HitTutorialScript : MonoBehaviour {
 		}
 		else
 		{
-			someValue = 0;
+			tutorialStep = 0;
 		
 			leftOne = this.transform.GetChild(0);
 					
@@ -35,9 +35,9 @@ public class HitTutorialScript : MonoBehaviour {
 	/// </summary>
 	void TutorialMethod()
 	{
-		if(someValue <= 1)
+		if(tutorialStep <= 1)
 		{
-			if(someValue == 0)
+			if(tutorialStep == 0)
 			{
 				container.SetActive(true);
 				// Invoke still runs at timeScale 0, so the next step comes while paused.
@@ -46,7 +46,7 @@ public class HitTutorialScript : MonoBehaviour {
 				leftOne.gameObject.SetActive(true);
 				rightOne.gameObject.SetActive(false);
 			}
-			else if(someValue == 1)
+			else if(tutorialStep == 1)
 			{
 				container.SetActive(true);
 				Time.timeScale = 0f;
@@ -64,7 +64,7 @@ public class HitTutorialScript : MonoBehaviour {
 				return;
 			}
 			
-			someValue++;
+			tutorialStep++;
 		}
 		else
 			StopTutorial();

@@ -65,8 +65,7 @@ public class MakeUpPlayer: MonoBehaviour {
 		// when it is higher than appVersion.
 		if(Singleton<Manager>.Instance.appInfo != null)
 		{
-			string availableVersion=string.Empty;
-			availableVersion = (string)Singleton<Manager>.Instance.appInfo["E_Android"];
+			string availableVersion = (string)Singleton<Manager>.Instance.appInfo["E_Android"];
 			
 			if(Singleton<Manager>.Instance.appVersion < int.Parse(availableVersion))
 			{
@@ -217,14 +216,14 @@ public class MakeUpPlayer: MonoBehaviour {
 			PlayerPrefs.SetInt("Bike",comeIndex);
 			pickAndGo.SetActive(true);
 			priceLabel.SetActive(false);
-			unlockButton.gameObject.SetActive(false);
+			unlockButton.SetActive(false);
 			
 		}
 		else
 		{
 			pickAndGo.SetActive(false);
 			priceLabel.SetActive(true);
-			unlockButton.gameObject.SetActive(true);
+			unlockButton.SetActive(true);
 			priceLabel.GetComponent<UILabel>().text = string.Empty + bikePrice;
 		}
 		leftButton.isEnabled = true;
@@ -243,21 +242,21 @@ public class MakeUpPlayer: MonoBehaviour {
 		}
 		else
 		{
-			int[] temp = PlayerPrefsX.GetIntArray("UnlockedBikes");
+			int[] unlockedBikes = PlayerPrefsX.GetIntArray("UnlockedBikes");
 			
 			// Deducts the price before zeroing it in the array, so the subtraction uses the real
 			// cost.
-			PlayerPrefs.SetInt("TotalCoins",PlayerPrefs.GetInt("TotalCoins") - temp[bikeIndex]);
+			PlayerPrefs.SetInt("TotalCoins",PlayerPrefs.GetInt("TotalCoins") - unlockedBikes[bikeIndex]);
 			coinsLabel.text = string.Empty + PlayerPrefs.GetInt("TotalCoins");
 			// Setting the entry to 0 marks the bike as owned for every later swap and unlock
 			// check.
-			temp[bikeIndex] = 0;
+			unlockedBikes[bikeIndex] = 0;
 			
 			
-			PlayerPrefsX.SetIntArray("UnlockedBikes",temp);
+			PlayerPrefsX.SetIntArray("UnlockedBikes",unlockedBikes);
 			pickAndGo.SetActive(true);
 			priceLabel.SetActive(false);
-			unlockButton.gameObject.SetActive(false);
+			unlockButton.SetActive(false);
 			PlayerPrefs.SetInt("Bike",bikeIndex);
 		}
 	}

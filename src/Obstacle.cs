@@ -54,8 +54,7 @@ public class Obstacle : MonoBehaviour
 
 		if(Vector3.Distance(thisTransform.position, targetPathPoint) < 1f)
 		{
-			int currentIndex;
-			currentIndex = Singleton<GameThings>.Instance.pathPoints.IndexOf(targetPathPoint);
+			int currentIndex = Singleton<GameThings>.Instance.pathPoints.IndexOf(targetPathPoint);
 			if(currentIndex - 1 < 0)
 			{
 				Invoke("Disable", 2f);

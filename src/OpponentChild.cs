@@ -61,13 +61,13 @@ public class OpponentChild : MonoBehaviour
 		if(!isAnimationPlaying)
 		{
 			isAnimationPlaying = true;
-			GameObject tempObject = null;
+			GameObject moveObject = null;
 			// Names without "Hurt" need a matching child under riderAnim, which is shown for 0.5
 			// s.
 			if(!animString.Contains("Hurt"))
 			{
-				tempObject = Singleton<Manager>.Instance.FindTransform(riderAnim.transform, animString).gameObject;
-				tempObject.SetActive(true);
+				moveObject = Singleton<Manager>.Instance.FindTransform(riderAnim.transform, animString).gameObject;
+				moveObject.SetActive(true);
 			}
 			string hitString = riderAnim.name + animString;
 			if (riderAnim[hitString] == null)
@@ -83,9 +83,9 @@ public class OpponentChild : MonoBehaviour
 			}
 			riderAnim.Play(hitString);
 			yield return new WaitForSeconds(0.5f);
-			if(tempObject != null)
+			if(moveObject != null)
 			{
-				tempObject.SetActive(false);
+				moveObject.SetActive(false);
 			}
 			isAnimationPlaying = false;
 		}

@@ -69,7 +69,7 @@ public class ServerScript : MonoBehaviour {
 
 				Transform grid = scrollView.Find("Grid");
 
-                 List<object> entries = Util.DeserializeScores(www.text.ToString());
+                 List<object> entries = Util.DeserializeScores(www.text);
 				foreach (Dictionary<string, object> entry in entries) {
 
 						string fbid = entry["fbid"] as string;
@@ -102,19 +102,19 @@ public class ServerScript : MonoBehaviour {
 		                // added for the user's own entry in the result.
 		                if(limit == limit_top10 && Singleton<GameThings>.Instance.friendsClicked == false && fbid == PlayerPrefs.GetString("fbid")){
 			                textBlock.GetComponent<UILabel>().text = "MY RANK IS -"+entry["rank"]+"  SCORE- " + entry["score"];
-			                GameObject TESTTEXT = (GameObject)Instantiate(textBlock);
-							TESTTEXT.transform.parent = scrollView.Find("My rank");
+			                GameObject myRankText = (GameObject)Instantiate(textBlock);
+							myRankText.transform.parent = scrollView.Find("My rank");
 			
-							TESTTEXT.transform.localScale = Vector3.one;
-							TESTTEXT.transform.localPosition = Vector3.zero;
-							TESTTEXT.SetActive(true);
+							myRankText.transform.localScale = Vector3.one;
+							myRankText.transform.localPosition = Vector3.zero;
+							myRankText.SetActive(true);
 		                }
 
 						// int.Parse throws if rank is not numeric. Empty rank is handled above
 						// only for the leaderboard limit.
-						Transform td = Singleton<Manager>.Instance.CreateScoreBlock(scoreBlockPrefab, grid, int.Parse(rank), name, score, os, showPlatform);
+						Transform block = Singleton<Manager>.Instance.CreateScoreBlock(scoreBlockPrefab, grid, int.Parse(rank), name, score, os, showPlatform);
 
-						UIButton newButton = td.Find("Button").GetComponent<UIButton>();
+						UIButton newButton = block.Find("Button").GetComponent<UIButton>();
 						newButton.gameObject.name = fbid;
 
 							EventDelegate.Set(newButton.onClick, delegate() {
@@ -131,7 +131,7 @@ public class ServerScript : MonoBehaviour {
 							});
 
 						// start coroutine to grab image
-						Singleton<Manager>.Instance.LoadPictureAPI(fbid, td.Find("pic").GetComponent<UITexture>());
+						Singleton<Manager>.Instance.LoadPictureAPI(fbid, block.Find("pic").GetComponent<UITexture>());
 						grid.GetComponent<UIGrid>().repositionNow = true;
 
 						// Each entry re-points "more" at itself, so the handler kept is the last
@@ -158,7 +158,7 @@ public class ServerScript : MonoBehaviour {
 		// Paging fires only when the scroll bar is exactly at the end. It is then nudged back by
 		// 0.1 so the same position does not fire again.
 		if(UIProgressBar.current.value == 1) {
-			Transform more = grid.transform.Find("more").transform;
+			Transform more = grid.transform.Find("more");
 			UIButton showMoreButton = more.Find("Button").GetComponent<UIButton>();
 			for(int i = 0; i < showMoreButton.onClick.Count; i++) {
 				EventDelegate ed = showMoreButton.onClick[i];
@@ -174,16 +174,16 @@ public class ServerScript : MonoBehaviour {
 	/// This builds one score row for a friends entry and wires its profile and back buttons the
 	/// same way the global list does.
 	/// </summary>
-	void BlockCoroutine(GameObject prefab, Dictionary<string, object> entry, Transform grid, bool showPlatform, Transform bkPanel) {
+	void CreateFriendScoreBlock(GameObject prefab, Dictionary<string, object> entry, Transform grid, bool showPlatform, Transform bkPanel) {
         string fbid = entry["fbid"] as string;
         string name = entry["name"] as string;
         string score = entry["score"] as string;
         string rank = entry["rank"] as string;
         string os = entry["os"] as string;
 
-        Transform td = Singleton<Manager>.Instance.CreateScoreBlock(prefab, grid, int.Parse(rank), name, score, os, showPlatform);
+        Transform block = Singleton<Manager>.Instance.CreateScoreBlock(prefab, grid, int.Parse(rank), name, score, os, showPlatform);
 
-		UIButton newButton = td.transform.Find("Button").GetComponent<UIButton>();
+		UIButton newButton = block.Find("Button").GetComponent<UIButton>();
 		newButton.gameObject.name = fbid;
 		
 			EventDelegate.Set(newButton.onClick, delegate() {
@@ -200,7 +200,7 @@ public class ServerScript : MonoBehaviour {
 				
 				OnClickProfile();
 			});
-        Singleton<Manager>.Instance.LoadPictureAPI(fbid, td.Find("pic").GetComponent<UITexture>());
+        Singleton<Manager>.Instance.LoadPictureAPI(fbid, block.Find("pic").GetComponent<UITexture>());
         grid.GetComponent<UIGrid>().repositionNow = true;
     }
 
@@ -252,7 +252,7 @@ public class ServerScript : MonoBehaviour {
 				entry.Add("os", "NoOs");
 				
 				
-				BlockCoroutine(scoreBlockPrefab, entry, grid, false, backPanel);
+				CreateFriendScoreBlock(scoreBlockPrefab, entry, grid, false, backPanel);
 				rank++;
 			}
 			loading.gameObject.SetActive(false);
@@ -287,7 +287,7 @@ public class ServerScript : MonoBehaviour {
 			Singleton<Manager>.Instance.ProfileAd();
 		});
 
-		Transform userDetails = userProfile.transform.Find("UserDetails");
+		Transform userDetails = userProfile.Find("UserDetails");
 		userDetails.gameObject.SetActive(true);
 		userProfile.Find("Loading").gameObject.SetActive(false);
 		
@@ -364,7 +364,7 @@ public class ServerScript : MonoBehaviour {
 		{
 			Debug.Log("WWW Ok!: " + www.text);
 			
-			List<object> users = Util.DeserializeScores(www.text.ToString());
+			List<object> users = Util.DeserializeScores(www.text);
 			foreach (Dictionary<string, object> user in users) {
 				string fbid = user["fbid"] as string;
 				string name = user["name"] as string;
@@ -382,7 +382,7 @@ public class ServerScript : MonoBehaviour {
 				if(gender.Equals("none"))
 					gender = string.Empty;
 				
-				Transform userDetails = userProfile.transform.Find("UserDetails");
+				Transform userDetails = userProfile.Find("UserDetails");
 				userDetails.gameObject.SetActive(true);
 				userProfile.Find("Loading").gameObject.SetActive(false);
 				
@@ -489,7 +489,7 @@ public class ServerScript : MonoBehaviour {
 			// inviteIndex moves forward before the stored "more" handler runs, so
 			// LoadInviteFriends starts at the next page of 100.
 			inviteIndex += 100;
-			Transform more = inviteTable.Find("more").transform;
+			Transform more = inviteTable.Find("more");
 			UIButton showMoreButton = more.Find("Button").GetComponent<UIButton>();
 			for(int i = 0; i < showMoreButton.onClick.Count; i++) {
 				EventDelegate ed = showMoreButton.onClick[i];
@@ -515,7 +515,7 @@ public class ServerScript : MonoBehaviour {
 			Dictionary<string, object> pic = (Dictionary<string, object>) picData["data"];
 			string url = pic["url"] as string;
 			
-			GameObject frndGameObject = (GameObject)NGUITools.AddChild(inviteTable.gameObject, inviteFrndBlockPrefab);
+			GameObject frndGameObject = NGUITools.AddChild(inviteTable.gameObject, inviteFrndBlockPrefab);
 			Transform frndTransform = frndGameObject.transform;
 			frndTransform.name = "" + (i + 1);
 			frndTransform.Find("Name").GetComponent<UILabel>().text = name;
@@ -558,7 +558,7 @@ public class ServerScript : MonoBehaviour {
 			yield return null;
 		}
 		
-		Transform more = inviteTable.transform.Find("more");
+		Transform more = inviteTable.Find("more");
 		UIButton showMoreButton = more.Find("Button").GetComponent<UIButton>();
 		
 		// The table also holds the "more" child, so childCount - 1 is the number of built rows.
@@ -579,7 +579,7 @@ public class ServerScript : MonoBehaviour {
 		
 		yield return www;
 		
-		picTexture.mainTexture = (Texture2D)www.texture;
+		picTexture.mainTexture = www.texture;
 		www.Dispose();
 	}
 	
@@ -613,18 +613,18 @@ public class ServerScript : MonoBehaviour {
 		// Invites are split into batches of at most 50 ids. When inviteCount is an exact multiple
 		// of 50 the loop starts at 1, so 100 gives batches j=1..2 of 50 each. Otherwise it starts
 		// at 0 and the last batch holds the remainder, so 120 gives 50, 50, 20.
-		int st = inviteCount % 50 == 0 ? 1 : 0;
+		int firstBatch = inviteCount % 50 == 0 ? 1 : 0;
 		int total = 0;
 		// Each pass sends one request and raises invitationCount. appRequestCallback lowers it
 		// again, so it reaches zero only after every batch has answered.
-		for(int j = st; j <= inviteCount/50; j++) {
+		for(int j = firstBatch; j <= inviteCount/50; j++) {
 			invitationCount++;
-			int frds = (inviteCount % 50 != 0 && j == inviteCount/50) ? (inviteCount % 50) : 50;
-			total += frds;
-			string[] invitableFriends = new string[frds];
+			int batchSize = (inviteCount % 50 != 0 && j == inviteCount/50) ? (inviteCount % 50) : 50;
+			total += batchSize;
+			string[] invitableFriends = new string[batchSize];
 			// start..total is this batch's slice of ids. With 120 ids the third batch copies
 			// ids[100..119].
-			int start = total - frds;
+			int start = total - batchSize;
 			int k = 0;
 			while(start < total) {
 				// The bound check keeps the copy inside ids. Slots that are not filled stay null.
@@ -698,8 +698,8 @@ public class ServerScript : MonoBehaviour {
 	public void CheckAll() {
 		inviteFriends.Find("Send").GetComponent<UIButton>().isEnabled = UIToggle.current.value;
 		UIToggle[] allToggles = inviteTable.GetComponentsInChildren<UIToggle>(true);
-		foreach (UIToggle togle in allToggles) {
-			togle.value = UIToggle.current.value;
+		foreach (UIToggle toggle in allToggles) {
+			toggle.value = UIToggle.current.value;
 		}
 		foreach(Dictionary<string, object> node in Singleton<Manager>.Instance.inviteFrndsList) {
 			node["selected"] = UIToggle.current.value ? "True" : "False";
@@ -714,8 +714,8 @@ public class ServerScript : MonoBehaviour {
 	void UpdateRewardCoins() {
 		// This uses the same formula as the paid reward: 100 coins per full 5 selected, so 7
 		// selected shows 100.
-		int c = inviteCount/5;
-		c *= 100;
-		inviteFriends.Find("RewardCoins").GetComponent<UILabel>().text = ""+c;
+		int rewardCoins = inviteCount/5;
+		rewardCoins *= 100;
+		inviteFriends.Find("RewardCoins").GetComponent<UILabel>().text = ""+rewardCoins;
 	}
 }

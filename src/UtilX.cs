@@ -98,9 +98,9 @@ public class UtilX : MonoBehaviour {
 		}
 	}
 	
-	public void backPresseds(Transform name)
+	public void backPresseds(Transform panel)
 	{
-		Manager.Instance.FindTransform(name, "Back").SendMessage("OnClick");
+		Manager.Instance.FindTransform(panel, "Back").SendMessage("OnClick");
 	}
 	
 	/// <summary>
@@ -255,9 +255,9 @@ public class UtilX : MonoBehaviour {
 				PlayerPrefs.SetInt("TotalCoins", totalCoins - coinsNeeded);
 			}
 			SoundManager.instance.PlayBuyClip();
-			int temp = PlayerPrefs.GetInt(savedString);
-			Manager.Instance.FindTransform(store, updateString).GetComponent<UILabel>().text = "YOU HAVE " + (temp + 1);
-			PlayerPrefs.SetInt(savedString, temp + 1);
+			int count = PlayerPrefs.GetInt(savedString);
+			Manager.Instance.FindTransform(store, updateString).GetComponent<UILabel>().text = "YOU HAVE " + (count + 1);
+			PlayerPrefs.SetInt(savedString, count + 1);
 			
 			Manager.Instance.FindTransform(store, "TotalCoins").GetComponent<UILabel>().text = "" + (PlayerPrefs.GetInt("TotalCoins") + Manager.Instance.currentCoins);
 		}
