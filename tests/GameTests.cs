@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game scene's jobs (JOBS.md G1-G15), reached through the menu's Play button.
+// The game scene, reached through the menu's Play button.
 public class GameTests : HostTest
 {
 	const string P = A + "PlayingTimeUI/", S = A + "SaveMeUI/";
@@ -56,7 +56,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G1_RunStart()
+	public void RunStart()
 	{
 		Play(true);
 		Assert.Equal("Game0", Application.loadedLevelName);
@@ -88,7 +88,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G2_RideAndSteer()
+	public void RideAndSteer()
 	{
 		Play();
 		Do("tilt 0.1", "wait 0.5");
@@ -116,7 +116,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G2_SideScrapingShakesThenCrashes()
+	public void SideScrapingShakesThenCrashes()
 	{
 		Play();
 		Do("tilt 0.5", "wait 0.12", "tilt 0", "wait 0.44");
@@ -132,7 +132,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G3_EndlessRoad()
+	public void EndlessRoad()
 	{
 		Play();
 		Transform road0 = Gm.allLocations.GetChild(0);
@@ -159,7 +159,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G4_Score()
+	public void ScoreCountsWithMilesAndHighscore()
 	{
 		PlayerPrefs.SetInt("PersonalBestScore", 200);
 		Play();
@@ -175,7 +175,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G5_PlayersAheadFromServer()
+	public void PlayersAheadFromServer()
 	{
 		Play();
 		Assert.Equal("+25", Text(P + "CompareFbScores/OvertakeBg/Label"));
@@ -184,7 +184,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G6_CoinsAndMagnet()
+	public void CoinsAndMagnet()
 	{
 		Play();
 		Power("Magnet");
@@ -201,7 +201,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G7_PowerUps()
+	public void PowerUps()
 	{
 		Play();
 		Power("Bullets");
@@ -230,7 +230,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G8_Missiles()
+	public void Missiles()
 	{
 		PlayerPrefs.SetInt("Misiles", 1);
 		Play();
@@ -250,7 +250,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G9_JetPack()
+	public void JetPack()
 	{
 		PlayerPrefs.SetInt("Jets", 1);
 		Play();
@@ -270,7 +270,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G10_Fights()
+	public void Fights()
 	{
 		Play();
 		Do("swipe left");
@@ -302,7 +302,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G11_CrashAndRevive()
+	public void CrashAndRevive()
 	{
 		PlayerPrefs.SetInt("TotalCoins", 200);
 		Play();
@@ -332,7 +332,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G12_RunEnd()
+	public void RunEnd()
 	{
 		PlayerPrefs.SetInt("PersonalBestScore", 10);
 		Play();
@@ -359,7 +359,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G13_PauseAndResume()
+	public void PauseAndResume()
 	{
 		Play();
 		Do("wait 1", "tap " + P + "Pause", "wait 0.3");
@@ -385,7 +385,7 @@ public class GameTests : HostTest
 	static string ProfileButton => PathOf(Find(P + "CompareFbScores").GetComponentInChildren<UIButton>().gameObject);
 
 	[Fact]
-	public void G14_InGameProfile()
+	public void InGameProfile()
 	{
 		Play();
 		Do("tap " + ProfileButton, "wait 0.5");
@@ -399,7 +399,7 @@ public class GameTests : HostTest
 	}
 
 	[Fact]
-	public void G15_Interstitials()
+	public void Interstitials()
 	{
 		PlayerPrefs.SetInt("TotalCoins", 150);
 		Play();
@@ -429,7 +429,7 @@ public class GameTests : HostTest
 	static int Ahead => int.Parse(Text(P + "CompareFbScores/NameBg/Label")) + Manager.Instance.currentGameScore;
 
 	[Fact]
-	public void G5_PlayersAheadOtherPlayTypes()
+	public void PlayersAheadOtherPlayTypes()
 	{
 		PlayerPrefs.SetInt("PersonalBestScore", 1000);
 		Manager.Instance.appInfo = null;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// NGUI's item example (scene Inventory): jobs N1-N3.
+// NGUI's item example (scene Inventory).
 public class InventoryTests : HostTest
 {
 	const string E = "UI Root/Equipment/", S = "UI Root/Storage/";
@@ -22,7 +22,7 @@ public class InventoryTests : HostTest
 	}
 
 	[Fact]
-	public void N1_Equip()
+	public void Equip()
 	{
 		Do("load Inventory");
 		string[] items = { "Sword", "Shield", "Armor" };
@@ -39,7 +39,7 @@ public class InventoryTests : HostTest
 	}
 
 	[Fact]
-	public void N2_Slots()
+	public void ItemSlots()
 	{
 		Do("load Inventory");
 		string sword = Text(E + "Weapon/Label");
@@ -61,7 +61,7 @@ public class InventoryTests : HostTest
 	}
 
 	[Fact]
-	public void N3_Viewport()
+	public void Viewport()
 	{
 		Do("load Inventory", "wait 0.1");
 		Camera cam = Get<Camera>("UI Root/Viewport");

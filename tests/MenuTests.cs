@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The menu jobs M1-M17, run through host events.
+// The menu, run through host events.
 public class MenuTests : HostTest
 {
 	const string M = A + "MainMenu/", G = A + "GarageMenu/", S = A + "Store/", L = A + "Leaderboard/", I = A + "InviteFriends/", P = A + "UserProfile/UserDetails/";
@@ -27,7 +27,7 @@ public class MenuTests : HostTest
 	static int Rows(string scroll) => Find(scroll + "Grid").transform.childCount;
 
 	[Fact]
-	public void M1_MainMenu()
+	public void MainMenu()
 	{
 		Assert.Equal("WELCOME ", Text(M + "WelcomeRider"));
 		Assert.True(Active(M + "ConnectToFb") && !Active(M + "Logout") && Active("Bikes/Sports") && Active("Riders/Rider0"));
@@ -46,7 +46,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M2_Riders()
+	public void Riders()
 	{
 		Do("tap " + M + "ChangeRider");
 		Assert.True(Active("Riders/Rider1") && !Active("Riders/Rider0"));
@@ -57,7 +57,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M3_Garage()
+	public void Garage()
 	{
 		Do("tap " + M + "Garage", "tap " + G + "Right", "wait 2.1");
 		Assert.True(Active("Bikes/Chopper") && !Active("Bikes/Sports"));
@@ -81,7 +81,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M4_Store()
+	public void Store()
 	{
 		PlayerPrefs.SetInt("TotalCoins", 300);
 		Do("tap " + M + "Store");
@@ -103,7 +103,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M5_Purchases()
+	public void Purchases()
 	{
 		Do("tap " + M + "Garage", "tap " + G + "Right", "wait 2.1", "tap " + G + "UnlockBike", "tap " + A + "BuyCoins/FiveKCoins");
 		Assert.Equal(0, Coins);
@@ -130,7 +130,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M6_Settings()
+	public void Settings()
 	{
 		Assert.Equal((1f, 1f), (SoundManager.instance.soundSource.volume, SoundManager.instance.musicSource.volume));
 		Do("tap " + M + "Settings", "slide " + A + "Settings/Sound 0.25", "slide " + A + "Settings/Music 0.5");
@@ -141,7 +141,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M7_Navigation()
+	public void Navigation()
 	{
 		Assert.Contains("refused", Do("tap " + S + "Misiles/Buy"));
 		Do("tap " + M + "Store");
@@ -172,7 +172,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M8_GlobalLeaderboard()
+	public void GlobalLeaderboard()
 	{
 		Do("tap " + M + "Leaderboard", "wait 0.1");
 		Assert.Equal(25, Rows(Glob) - 1);
@@ -188,7 +188,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M9_FriendsLeaderboard()
+	public void FriendsLeaderboard()
 	{
 		Do("tap " + M + "Leaderboard", "tap " + L + "Friends", "wait 0.1");
 		Assert.True(Active(Fr + "ConnectToFb"));
@@ -201,7 +201,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M10_Profiles()
+	public void Profiles()
 	{
 		Do("tap " + Top + "Grid/00002/20002", "wait 0.1");
 		Assert.True(Active(P + "name"));
@@ -217,7 +217,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M11_Facebook()
+	public void Facebook()
 	{
 		Assert.True(Get<FacebookLogin>("FacebookObject").enabled);
 		FB.RefuseLogin = true;
@@ -241,7 +241,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M12_Invites()
+	public void Invites()
 	{
 		Do("tap " + M + "InviteAndGetCoins", "wait 3");
 		Assert.True(Active(I + "Scroll View"));
@@ -273,7 +273,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M13_ChallengeAndWallPost()
+	public void ChallengeAndWallPost()
 	{
 		Do("tap " + M + "Share", "wait 0.2");
 		Assert.Equal("I just Scored 0. Friends Checkout Endless Rash Drive Game", FB.Posts.Single());
@@ -283,7 +283,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M14_Chat()
+	public void Chat()
 	{
 		GroupChat chat = Get<GroupChat>("UI Root/ChatRoom");
 		Do("tap " + M + "Chat");
@@ -296,7 +296,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M15_Links()
+	public void Links()
 	{
 		Do("tap " + M + "Settings");
 		Assert.Contains("OpenURL: mailto:support@example.com", Do("tap " + A + "Settings/Email"));
@@ -315,7 +315,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M16_Showcase()
+	public void Showcase()
 	{
 		Transform road = Find("Road").transform;
 		float z = road.position.z;
@@ -329,7 +329,7 @@ public class MenuTests : HostTest
 	}
 
 	[Fact]
-	public void M17_PlayAndReturn()
+	public void PlayAndReturn()
 	{
 		Do("tap " + M + "Play", "wait 0.2");
 		Assert.Equal("Game0", Application.loadedLevelName);
