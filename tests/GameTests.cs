@@ -151,11 +151,11 @@ public class GameTests : HostTest
 		Assert.Equal(3, Gm.opponentsList.Count);
 		LatestGameScript lg = Get<LatestGameScript>("OtherManager");
 		Assert.Equal(110, lg.distanceValue);
-		Vector3 o = Things.gameObstacles[0].transform.position, r = Gm.opponentsList[2].transform.position;
+		Vector3 obstacleAt = Things.gameObstacles[0].transform.position, opponentAt = Gm.opponentsList[2].transform.position;
 		Do("wait 6");
 		Assert.Equal(330, lg.distanceValue);
-		Assert.NotEqual(o, Things.gameObstacles[0].transform.position);
-		Assert.NotEqual(r, Gm.opponentsList[2].transform.position);
+		Assert.NotEqual(obstacleAt, Things.gameObstacles[0].transform.position);
+		Assert.NotEqual(opponentAt, Gm.opponentsList[2].transform.position);
 	}
 
 	[Fact]
@@ -163,9 +163,9 @@ public class GameTests : HostTest
 	{
 		PlayerPrefs.SetInt("PersonalBestScore", 200);
 		Play();
-		int a = Score;
+		int before = Score;
 		Do("wait 1");
-		Assert.Equal(50, Score - a);
+		Assert.Equal(50, Score - before);
 		Do("wait 4");
 		Assert.Equal("Highscore", Text(A + "TextClone"));
 		Assert.Equal("highScoreSound", Sound);
@@ -463,9 +463,9 @@ public class GameTests : HostTest
 		Do("wait 4.5");
 		Assert.Equal("5", Text(P + "ScoreEnergy/BoostValue"));
 		Assert.Equal(1, Get<UISlider>(P + "ScoreEnergy").value);
-		int a = Score;
+		int before = Score;
 		Do("wait 1");
-		Assert.Equal(300, Score - a);
+		Assert.Equal(300, Score - before);
 		Do("release " + P + "Boost", "wait 0.5");
 		Assert.Equal("4", Text(P + "ScoreEnergy/BoostValue"));
 		Do("wait 2.1");

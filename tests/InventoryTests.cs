@@ -16,9 +16,9 @@ public class InventoryTests : HostTest
 	// A label shows "<quality> <item>".
 	static string Item(string label)
 	{
-		string[] w = Text(label).Split(' ');
-		Assert.True(Enum.IsDefined(typeof(InvGameItem.Quality), w[0]), w[0]);
-		return w[1];
+		string[] words = Text(label).Split(' ');
+		Assert.True(Enum.IsDefined(typeof(InvGameItem.Quality), words[0]), words[0]);
+		return words[1];
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ public static class NGUITools
 {
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		Place(parent, go);
 		return go;
 	}

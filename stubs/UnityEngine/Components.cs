@@ -176,10 +176,10 @@ namespace UnityEngine
 		public bool LoadImage(byte[] data)
 		{
 			bool png = data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
-			width = png ? Be(data, 16) : 8;
-			height = png ? Be(data, 20) : 8;
+			width = png ? BigEndianInt(data, 16) : 8;
+			height = png ? BigEndianInt(data, 20) : 8;
 			return png;
 		}
-		static int Be(byte[] d, int at) => d[at] << 24 | d[at + 1] << 16 | d[at + 2] << 8 | d[at + 3];
+		static int BigEndianInt(byte[] d, int at) => d[at] << 24 | d[at + 1] << 16 | d[at + 2] << 8 | d[at + 3];
 	}
 }
