@@ -460,11 +460,8 @@ public class ServerScript : MonoBehaviour {
 					}
 					
 					StartCoroutine(LoadInviteFriends());
-					// The first fetch shows the empty-list note once its answer is in.
-					if(Singleton<Manager>.Instance.inviteFrndsList.Count == 0) {
-						inviteFriends.Find("Note").gameObject.SetActive(true);
-						checkAllToggle.gameObject.GetComponent<UIButton>().isEnabled = false;
-					}
+					// The first fetch checks for an empty list once its answer is in.
+					ShowNoteIfNoFriends();
 				}
 				else {
 					Util.LogError(result.Error);
@@ -478,6 +475,10 @@ public class ServerScript : MonoBehaviour {
 		}
 
 		// Later openings check the stored copy here; the first fetch checks in its callback.
+		ShowNoteIfNoFriends();
+	}
+	
+	void ShowNoteIfNoFriends() {
 		if(Singleton<Manager>.Instance.inviteFrndsList.Count == 0 && Singleton<Manager>.Instance.isInviteDataDownloaded) {
 			inviteFriends.Find("Note").gameObject.SetActive(true);
 			checkAllToggle.gameObject.GetComponent<UIButton>().isEnabled = false;
